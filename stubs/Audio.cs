@@ -1,0 +1,16 @@
+// Stand-in for Unity's audio: AudioSource and AudioClip. There is no sound device; what is set
+// and played is only remembered.
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object { }
+
+	public sealed class AudioSource : Behaviour
+	{
+		public AudioClip clip { get; set; }
+		float vol = 1f;
+		public float volume { get { return vol; } set { vol = value < 0 ? 0 : value > 1 ? 1 : value; } }
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+	}
+}
