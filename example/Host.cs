@@ -88,16 +88,49 @@ public static class Host
 	}
 
 	/// <summary>
-	/// The active object of that name (a copy made at run time answers to its plain name too).
+	/// The active object of that name (a copy made at run time answers to its plain name too); of
+	/// several, the newest one the pointer can reach (a group that lets clicks through hides it).
 	/// </summary>
 	static GameObject Named(string name)
 	{
-		GameObject go = GameObject.Find(name) ?? GameObject.Find(name + "(Clone)");
-		if (go == null)
+		GameObject found = null;
+		foreach (GameObject go in All())
+		{
+			if (go != null && go.activeInHierarchy && (go.name == name || go.name == name + "(Clone)"))
+			{
+				if (found == null || !Through(go))
+				{
+					found = go;
+				}
+			}
+		}
+		if (found == null)
 		{
 			Say("No active object named " + name);
 		}
-		return go;
+		return found;
+	}
+
+	static bool Through(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			CanvasGroup g = t.GetComponent<CanvasGroup>();
+			if (g != null && !g.blocksRaycasts)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Every object of the scene; the stand-in keeps its list to itself (Unity's FindObjectsOfType
+	/// would do this).
+	/// </summary>
+	static GameObject[] All()
+	{
+		return ((List<GameObject>)typeof(Engine).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).ToArray();
 	}
 
 	/// <summary>
@@ -120,7 +153,7 @@ public static class Host
 			{
 				foreach (T h in handlers)
 				{
-					call(h);
+					Run(() => call(h));
 				}
 				return;
 			}
@@ -149,11 +182,27 @@ public static class Host
 		}
 		else if (name == "Jump")
 		{
-			if (down) { hrac.JumpTrue(); } else { hrac.JumpFalse(); }
+			Run(down ? (System.Action)hrac.JumpTrue : hrac.JumpFalse);
 		}
 		else
 		{
-			if (down) { hrac.AttackTrue(); } else { hrac.AttackFalse(); }
+			Run(down ? (System.Action)hrac.AttackTrue : hrac.AttackFalse);
+		}
+	}
+
+	/// <summary>
+	/// A script's handler; an exception is printed (as Unity logs it) and the game goes on.
+	/// </summary>
+	static void Run(System.Action call)
+	{
+		try
+		{
+			call();
+		}
+		catch (System.Exception e)
+		{
+			var m = new System.Diagnostics.StackTrace(e).GetFrame(0)?.GetMethod();
+			Say(e.GetType().Name + ": " + e.Message + (m == null ? "" : " at " + m.DeclaringType?.Name + "." + m.Name));
 		}
 	}
 
@@ -163,9 +212,7 @@ public static class Host
 	/// </summary>
 	static void Look()
 	{
-		// The stand-in keeps its scene list to itself; Unity's FindObjectsOfType would do this.
-		var all = (List<GameObject>)typeof(Engine).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		foreach (GameObject go in all.ToArray())
+		foreach (GameObject go in All())
 		{
 			if (go == null || !go.activeInHierarchy || Hidden(go))
 			{
@@ -186,6 +233,10 @@ public static class Host
 			else if (sr != null && sr.enabled && sr.sprite != null)
 			{
 				what = "sprite " + sr.sprite.name;
+			}
+			else if (go.GetComponent<Button>() != null)
+			{
+				what = "button";
 			}
 			if (what != null)
 			{

@@ -12,7 +12,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
 	// Layers, as the project's collision settings have them.
-	const int Ground = 8, PlayerLayer = 9, EnemyLayer = 10, Away = 11, Drop = 1, Projectile = 15;
+	const int Ground = 8, PlayerLayer = 9, EnemyLayer = 10, Away = 11, Drop = 1, Missile = 15;
 
 	static Transform P, C;
 	static Sprite[] fruitSprites, heroSprites;
@@ -50,6 +50,16 @@ public static class Scenes
 			s[i] = Spr(name + i);
 		}
 		return s;
+	}
+
+	/// <summary>
+	/// A passing effect (dust, poof, blood...): it shows for a moment and goes.
+	/// </summary>
+	static GameObject Effect(string name)
+	{
+		GameObject go = Pic(name, P, 0, 0);
+		Fader(go, false, true, 0.5f, 0.3f);
+		return go;
 	}
 
 	static GameObject Pic(string name, Transform parent, float x, float y)
@@ -135,7 +145,10 @@ public static class Scenes
 	static Text UiText(string name, Transform parent, float x, float y, string s = "")
 	{
 		Text t = Ui(name, parent, x, y).AddComponent<Text>();
+		// Set while hidden, so the screen does not print the scene's own labels as it is built.
+		t.gameObject.SetActive(false);
 		t.text = s;
+		t.gameObject.SetActive(true);
 		return t;
 	}
 
@@ -191,7 +204,7 @@ public static class Scenes
 		GameObject go = Obj("GameControl", null, 0, 0);
 		GameControl gc = go.AddComponent<GameControl>();
 		gc.sourceSound = go.AddComponent<AudioSource>();
-		P = Obj("Prefabs", null, 0, -1000).transform;
+		P = Obj("Prefabs", null, 0, 0).transform;
 		P.gameObject.SetActive(false);
 		C = Ui("Canvas", null, 0, 0).transform;
 
@@ -207,7 +220,7 @@ public static class Scenes
 		gc.heroSprites = heroSprites;
 		gc.star = Spr("Star");
 
-		poof = Pic("Poof", P, 0, 0);
+		poof = Effect("Poof");
 		gc.poof = poof;
 		gc.prefabTextCanvas = Note("LogLine", "Log", 2.5f, false);
 		gc.prefabTextCanvas.GetComponent<FadeInOut>().log = true;
@@ -249,6 +262,7 @@ public static class Scenes
 		Physics2D.IgnoreLayerCollision(Away, Away);
 		Physics2D.IgnoreLayerCollision(Away, Drop);
 		Physics2D.IgnoreLayerCollision(Drop, Drop);
+		Physics2D.IgnoreLayerCollision(Away, Missile);
 	}
 
 	/// <summary>
@@ -307,6 +321,7 @@ public static class Scenes
 			dh.weapon = Gear("Weapon", dh.transform, 0.3f, 0.2f);
 			GameObject u = Obj("Utok", dh.transform, 0.45f, 0);
 			u.tag = "EnemyUtok";
+			u.layer = EnemyLayer;
 			Box<BoxCollider2D>(u, 0.5f, 0.6f, true);
 			dh.dmg = u.AddComponent<Damage>();
 			dh.dmg.damage = damage;
@@ -330,7 +345,7 @@ public static class Scenes
 	{
 		GameObject go = Pic(name, P, 0, 0);
 		go.tag = "EnemyUtok";
-		go.layer = Projectile;
+		go.layer = Missile;
 		Box<BoxCollider2D>(go, 0.4f, 0.15f, true);
 		go.AddComponent<Damage>().hitPowerX = 100;
 		go.AddComponent<EffectArrow>();
@@ -383,6 +398,7 @@ public static class Scenes
 		Attack(spear).enabled = false;
 		GameObject tip = Obj("Spear", spear.transform, 0.5f, 0);
 		tip.tag = "EnemyUtok";
+		tip.layer = EnemyLayer;
 		Box<BoxCollider2D>(tip, 0.4f, 0.2f, true);
 		spear.dmg = tip.AddComponent<Damage>();
 		spear.staticAttack = tip;
@@ -534,5 +550,389 @@ public static class Scenes
 		Rigidbody2D cloud = ss.foreobjects[6].AddComponent<Rigidbody2D>();
 		cloud.isKinematic = true;
 		ss.foreobjects[6].AddComponent<PohybPozadi>().speed = 0.3f;
+	}
+
+	static GameObject Ghost(string name, bool golden)
+	{
+		GameObject g = Pic(name, P, 0, 0);
+		g.AddComponent<Animator>();
+		GhostIntoPlayer gi = g.AddComponent<GhostIntoPlayer>();
+		gi.golden = golden;
+		gi.hit = poof;
+		return g;
+	}
+
+	/// <summary>
+	/// The prince or the companion at the end: FinaleRun on a hero body.
+	/// </summary>
+	static GameObject Runner(string name, Transform parent, float x, bool prince, bool end, bool moving)
+	{
+		GameObject go = Body(name, "Hero", parent, x, 0.5f, 0.5f, EnemyLayer);
+		go.AddComponent<Pohyb>().enabled = moving;
+		FinaleRun fr = go.AddComponent<FinaleRun>();
+		fr.prince = prince;
+		fr.end = end;
+		fr.love = love;
+		return go;
+	}
+
+	static GameObject AttackBox(string tag, Transform player, float x, float y)
+	{
+		GameObject go = Area(tag, tag, player, x, y, 0.5f, 0.5f);
+		go.SetActive(false);
+		return go;
+	}
+
+	static GameObject SkillIcon(string name, Transform parent, int id, Text[] tip, GameObject tooltip)
+	{
+		GameObject go = Ui(name, parent, 0, 0);
+		go.AddComponent<Text>();
+		go.AddComponent<Button>();
+		go.AddComponent<CanvasGroup>();
+		Skill s = go.AddComponent<Skill>();
+		s.skillNumber = id;
+		s.unlocked = true;
+		s.nadpis = tip[0];
+		s.popis = tip[1];
+		s.stars = tip[2];
+		s.codela = name + " scroll";
+		s.codela2 = "Svitek";
+		s.popisek = name;
+		s.popisekCZ = name;
+		s.showThis = new GameObject[] { tooltip };
+		if (id != 0)
+		{
+			for (int k = 0; k < 3; k++)
+			{
+				UiImage("Star" + (k + 1), go.transform, 20 * k, -20);
+			}
+		}
+		return go;
+	}
+
+	static void Language(Transform button, string en, string cz)
+	{
+		UiText(button.name + "Label", button, 0, 0, en).gameObject.AddComponent<Language>().CZ = cz;
+	}
+
+	static void SetLanguage(GameControl gc, bool en)
+	{
+		gc.en = en;
+		gc.cz = !en;
+		gc.Save();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Scena");
+	}
+
+	static CanvasGroup Hidden(GameObject go)
+	{
+		CanvasGroup g = go.AddComponent<CanvasGroup>();
+		g.alpha = 0;
+		g.interactable = false;
+		g.blocksRaycasts = false;
+		return g;
+	}
+
+	static void Show(CanvasGroup g, bool on)
+	{
+		g.alpha = on ? 1 : 0;
+		g.interactable = on;
+		g.blocksRaycasts = on;
+	}
+
+	// ---- the village and the run ----
+
+	static void Scena()
+	{
+		Layers();
+		GameControl gc = Control();
+		blood = Effect("Blood");
+		blood.AddComponent<HitSprite>().sprite = Sprs("Blood", 3);
+		soul = Pic("Soul", P, 0, 0);
+		soul.AddComponent<Animator>();
+		fangs = Effect("Fangs");
+		stunFx = Pic("StunEffect", P, 0, 0);
+		stunFx.AddComponent<Stun>();
+		fruit = Gear("Fruit", P, 0, 0);
+		fruit.GetComponent<Collider2D>().enabled = true;
+		fruit.AddComponent<Fruit>().onlyFruitsID = new int[0];
+		key = Gear("Key", P, 0, 0);
+		key.GetComponent<Collider2D>().enabled = true;
+		love = Effect("Love");
+		popup = Note("PopupCanvas", "Popup", 0.6f, false);
+
+		// The village: the player paces inside the Menu area until Start. The ground is a ring of
+		// pieces the Looper, far behind the player, moves 75 units ahead as they pass it.
+		Box<BoxCollider2D>(Obj("Menu", null, -18.5f, 0.5f), 43, 3, true).gameObject.tag = "Menu";
+		for (int i = 0; i < 15; i++)
+		{
+			GroundPiece(57.3f - 5 * i, 5);
+		}
+
+		GameObject pl = Body("Player", "Player", null, 0, 0.5f, 0.5f, PlayerLayer);
+		Transform pt = pl.transform;
+		Hrac h = pl.AddComponent<Hrac>();
+		gc.player = h;
+		Finale fin = pl.AddComponent<Finale>();
+		fin.enabled = false;
+		pl.AddComponent<Pohyb>().enabled = false;
+		Pic("Hideable", pt, 0.3f, 0.1f);
+		h.utok = AttackBox("Utok", pt, -0.45f, 0.05f);
+		h.utokUp = AttackBox("UtokUp", pt, -0.3f, 0.45f);
+		h.utokDown = AttackBox("UtokDown", pt, -0.1f, -0.3f);
+		h.clawLeft = Pic("ClawLeft", pt, -0.3f, 0);
+		h.clawLeft.SetActive(false);
+		h.smoke = Pic("Smoke", pt, 0, 0);
+		h.smoke.SetActive(false);
+		h.circle = Pic("PlayerCircle", pt, 0, 0);
+		h.prefabBlood = blood;
+		h.prefabPoof = poof;
+		h.prefabTextCanvasWide = popup;
+		h.runningDust = Effect("Dust");
+		h.ghost = Ghost("Ghost", false);
+		Area("PlayerBack", "PlayerBack", pt, 0.6f, 0, 0.7f, 0.8f);
+		Area("Aura", "Aura", pt, -0.6f, 0, 1.2f, 1.2f);
+		Area("Looper", "Untagged", pt, 60, 0, 0.2f, 3).AddComponent<Looper>().scenery = -75;
+		Area("Respawn", "Respawn", pt, -8.5f, 0.5f, 6.5f, 4);
+		Area("RespawnBack", "RespawnBack", pt, 5, 0.5f, 2, 4);
+		Spawners(gc, pt);
+
+		GameObject music = Obj("Music", null, 0, 0);
+		music.AddComponent<AudioSource>();
+		gc.hudba = music.AddComponent<Hudba>();
+		gc.hudba.hudba = new AudioClip[] { new AudioClip { name = "Music" } };
+
+		// The run's screen.
+		Transform hud = Ui("Hud", C, 0, 0).transform;
+		Btn("Jump", hud, -350, -250);
+		Btn("Attack", hud, 350, -250);
+		h.healthBar = Ui("Hearts", hud, -350, 250).AddComponent<Health>();
+		h.healthBar.heart = UiImage("Heart", P, 0, 0).gameObject;
+		Hunger(gc, hud, false);
+		h.hungerUI = gc.hungerGO.GetComponent<Animator>();
+		h.hungerUIEffects = Ui("HungerEffects", hud, 0, 200).AddComponent<Animator>();
+		UiText("Renown", hud, 350, 250).gameObject.AddComponent<Renown>();
+		gc.log = Ui("LogPanel", C, -300, 150);
+		gc.log.tag = "Log";
+		gc.rewardText = UiText("Reward", C, -35, -3).gameObject;
+		gc.bossRun = Ui("BossRun", C, 0, -300);
+		gc.bossRun.SetActive(false);
+
+		// The village menu.
+		Transform village = Ui("Village", C, 0, 0).transform;
+		gc.startButton = Btn("Start", village, 0, -150, () => { h.Started(); village.gameObject.SetActive(false); });
+		Language(gc.startButton.transform, "Play", "Hrat");
+		GameObject mp = Ui("QuestPanel", C, 0, 0);
+		CanvasGroup mcg = Hidden(mp);
+		mp.AddComponent<QuestCompletedClaw>();
+		gc.middlePanel = mp;
+		gc.questButton = Btn("Quests", village, -150, -150, () => Show(mcg, true));
+		Language(gc.questButton.transform, "Quests", "Ukoly");
+		Btn("QuestsClose", mp.transform, 300, 200, () => Show(mcg, false));
+		GameObject giver = UiImage("QuestGiver", village, -250, 0).gameObject;
+		giver.AddComponent<Animator>();
+		NewQuest nq = giver.AddComponent<NewQuest>();
+		nq.hideThis = new GameObject[] { giver };
+		nq.middlePanel = mcg;
+		nq.vety = new string[3];
+		giver.SetActive(false);
+		gc.newQuest = giver;
+		gc.q123opened = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			Text t = UiText("Quest" + (i + 1), mp.transform, 0, 115 - 115 * i);
+			Quest q = t.gameObject.AddComponent<Quest>();
+			q.questNumber = i;
+			q.newQuest = nq;
+			Button b = t.gameObject.AddComponent<Button>();
+			b.enabled = false;
+			b.onClick.AddListener(q.GetReward);
+			b.onClick.AddListener(q.ClickSound);
+			t.gameObject.SetActive(false);
+			gc.q123opened[i] = t.gameObject;
+		}
+		UiText("Rating", village, 0, 250).gameObject.AddComponent<Rating>();
+		Reset reset = Btn("Reset", village, 300, -250).gameObject.AddComponent<Reset>();
+		reset.GetComponent<Button>().onClick.AddListener(reset.HardReset);
+		Reset god = Btn("GodMode", village, 300, -200).gameObject.AddComponent<Reset>();
+		god.godmode = true;
+		god.GetComponent<Button>().onClick.AddListener(god.HardReset);
+		UiText("God", god.transform, 0, 0, "God mode").gameObject.SetActive(false);
+		gc.hudbaSlider = Ui("MusicSlider", village, 300, 0).AddComponent<Slider>();
+		Btn("English", village, 300, 100, () => SetLanguage(gc, true));
+		Btn("Czech", village, 300, 50, () => SetLanguage(gc, false));
+
+		Image jarImage = UiImage("Jar", village, 350, 150);
+		GameObject jar = jarImage.gameObject;
+		Box<BoxCollider2D>(jar, 2, 2, false);
+		GhostFilled gf = jar.AddComponent<GhostFilled>();
+		gf.jarGhost = Ui("JarGhost", jar.transform, 0, 0).AddComponent<Animator>();
+		gf.viko = UiImage("Lid", jar.transform, 0, 1).gameObject;
+		gf.viko.SetActive(false);
+		gf.text = UiText("JarCount", jar.transform, 0, -2);
+		gf.neniRecord = UiText("NoRecord", jar.transform, 0, -3);
+		gf.neniRecord.gameObject.SetActive(false);
+		gf.ghost = Pic("JarSoul", P, 0, 0);
+		gf.ghost.tag = "Animal";
+		gf.ghost.AddComponent<Rigidbody2D>();
+		Box<BoxCollider2D>(gf.ghost, 0.5f, 0.5f, false);
+		jar.AddComponent<Talking>();
+		jar.SetActive(false);
+		gc.jar = jar;
+
+		// The skill menu: the scrolls in their grids, the three slots, the tooltip, fruit and X.
+		GameObject menu = Ui("SkillMenu", C, 0, 0);
+		GameObject tip = Ui("Tooltip", menu.transform, 0, -250);
+		Text[] tipTexts = { UiText("TooltipTitle", tip.transform, 0, 40), UiText("TooltipText", tip.transform, 0, 0), UiText("TooltipStars", tip.transform, 0, -40) };
+		tip.SetActive(false);
+		gc.skillBasic = Ui("SkillsBasic", menu.transform, -200, 0);
+		gc.skillAdvanced = Ui("SkillsAdvanced", menu.transform, 200, 0);
+		string[] names = { "Evolve", "Dodge", "Stun", "Health", "Hunger", "Scroll", "Deflect", "Bash", "Block", "Fear", "Deadly", "Lucky", "Regen", "Revive", "Devour", "Loot", "Primal" };
+		gc.skillList = new GameObject[names.Length];
+		int basics = 0, advanced = 0;
+		for (int id = 1; id < names.Length; id++)
+		{
+			bool basic = id <= 8 && id != 5;
+			int slot = basic ? basics++ : advanced++;
+			Transform cell = Ui("Cell", (basic ? gc.skillBasic : gc.skillAdvanced).transform, 60 * (slot % 3), -60 * (slot / 3)).transform;
+			GameObject icon = SkillIcon(names[id], cell, id, tipTexts, tip);
+			icon.GetComponent<Skill>().basic = basic;
+			icon.GetComponent<Skill>().skillSlot = slot;
+			icon.SetActive(false);
+			gc.skillList[id] = icon;
+		}
+		GameObject[] slots = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			slots[i] = UiImage("Slot" + (i + 1), menu.transform, -100 + 100 * i, 150).gameObject;
+			DropChange dc = slots[i].AddComponent<DropChange>();
+			dc.skill1 = i == 0;
+			dc.skill2 = i == 1;
+			dc.skill3 = i == 2;
+			SkillEquip eq = slots[i].AddComponent<SkillEquip>();
+			eq.activeSkillNumber = i;
+			eq.hideThis = new GameObject[0];
+			eq.showThis = new GameObject[0];
+			eq.showX = new GameObject[0];
+		}
+		gc.skill1opened = slots[0];
+		gc.skill2opened = slots[1];
+		gc.skill3opened = slots[2];
+		slots[1].SetActive(false);
+		slots[2].SetActive(false);
+		GameObject fruitPanel = Ui("FruitPanel", menu.transform, 0, -150);
+		FruitCount fc = Ui("Fruits", fruitPanel.transform, 0, 0).AddComponent<FruitCount>();
+		fc.fruitCount = Ui("FruitCount", P, 0, 0);
+		UiImage("FruitIcon", fc.fruitCount.transform, 0, 0);
+		UiText("Count", fc.fruitCount.transform, 20, 0);
+		fc.ghostinjar = Ui("GhostJar", fruitPanel.transform, 150, 0);
+		UiText("GhostStorage", fc.ghostinjar.transform, 0, 0);
+		fc.ghostinjar.SetActive(false);
+		UseThisSkill x = Btn("X", menu.transform, 300, 250).gameObject.AddComponent<UseThisSkill>();
+		x.isX = true;
+		x.hideThis = new GameObject[] { menu, tip };
+		x.showThis = new GameObject[0];
+
+		GameObject skills = Btn("Skills", village, 150, -150).gameObject;
+		UseThisSkill su = skills.AddComponent<UseThisSkill>();
+		su.ghostJar = true;
+		su.showThis = new GameObject[] { menu };
+		su.hideThis = new GameObject[0];
+		Language(skills.transform, "Scrolls", "Svitky");
+		GameObject circle = UiImage("Circle", skills.transform, 0, 0).gameObject;
+		circle.SetActive(false);
+
+		// Paying: fruit for upgrades and evolving, ghosts for training (the premium prompt here).
+		GameObject pay = Btn("Pay", C, 250, -250).gameObject;
+		UiText("PayLabel", pay.transform, 0, 30);
+		gc.payCost = new Text[] { UiText("PayCost1", pay.transform, -30, 0), UiText("PayCost2", pay.transform, 30, 0) };
+		gc.payImage = new Image[] { UiImage("PayFruit1", pay.transform, -30, -30), UiImage("PayFruit2", pay.transform, 30, -30) };
+		Pay pc = pay.AddComponent<Pay>();
+		pc.showThis = new GameObject[] { fc.gameObject };
+		pc.closeAsX = x;
+		gc.pay = pay;
+		GameObject trainPay = Btn("TrainPay", C, 250, -250).gameObject;
+		UiText("TrainLabel", trainPay.transform, 0, 30);
+		UiText("TrainCost", trainPay.transform, 0, 0);
+		TrainPay tp = trainPay.AddComponent<TrainPay>();
+		tp.closeAsX = x;
+		GameObject premium = Ui("Premium", C, 0, 0);
+		tp.getPremium = Hidden(premium);
+		UiText("PremiumText", premium.transform, 0, 0, "Training with ghosts comes with the full version");
+		gc.trainPay = trainPay;
+
+		GameObject evolve = SkillIcon("Evolve", menu.transform, 0, tipTexts, tip);
+		evolve.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 220);
+		evolve.GetComponent<Skill>().evolve = true;
+		evolve.GetComponent<Skill>().trainPay = trainPay;
+		gc.evolveGo = evolve;
+		gc.skillList[0] = evolve;
+		menu.SetActive(false);
+
+		// The new scroll panel, opened after a won run (and for a new game); a click rolls it away.
+		GameObject blackness = UiImage("Blackness", C, 0, 0).gameObject;
+		FadeInOut bf = Fader(blackness, true, true, 1.5f, 0.5f);
+		bf.onEnable = true;
+		bf.destroy = false;
+		bf.startThisafterFadeOut = blackness;
+		bf.stopThisafterFadeOut = true;
+		blackness.SetActive(false);
+		GameObject ns = Btn("NewSkill", C, 0, 0).gameObject;
+		UiText("Scroll", ns.transform, 0, 0);
+		NewSkill n = ns.AddComponent<NewSkill>();
+		n.newScrollText = UiText("NewScroll", ns.transform, 0, 60);
+		n.firework = Ui("ScrollFirework", ns.transform, 0, 0);
+		n.firework.SetActive(false);
+		n.blackness = blackness;
+		n.hracCircle = circle;
+		ns.GetComponent<Button>().onClick.AddListener(n.RollAway);
+		ns.SetActive(false);
+		gc.newSkill = ns;
+
+		// After a defeat: the heroes unlocked; a click goes back to the village.
+		Button unlock = Btn("HeroUnlock", C, 0, 0, h.Restart);
+		unlock.enabled = false;
+		GameObject unlocker = Ui("HeroesUnlocker", unlock.transform, 0, 0);
+		unlocker.AddComponent<VerticalLayoutGroup>();
+		gc.heroesUnlocker = unlocker.transform;
+		unlock.gameObject.SetActive(false);
+		GameObject tile = UiImage("HeroTile", P, 0, 0).gameObject;
+		tile.AddComponent<VerticalLayoutGroup>();
+		UiImage("HeroPicture", tile.transform, 0, 0);
+		UiText("HeroName", tile.transform, 0, -30);
+		gc.prefabHeroUnlock = tile;
+
+		GameObject victory = Ui("VictoryPanel", C, 0, 0);
+		gc.victoryFirework = Ui("Firework", victory.transform, 0, 50);
+		gc.victoryText = UiText("VictoryText", victory.transform, 0, 0);
+		victory.SetActive(false);
+
+		// The finale, played here when ten golden souls are caught.
+		fin.ghost = Ghost("GoldenGhost", true);
+		fin.prince = Runner("Prince", P, 0, true, false, false);
+		Runner("Companion", fin.prince.transform, -0.45f, false, false, false).AddComponent<WithoutParent>();
+		fin.princezna = Runner("Princess", P, 0, true, false, false);
+		Runner("Companion", fin.princezna.transform, -0.45f, false, false, false).AddComponent<WithoutParent>();
+		fin.poof = poof;
+		fin.questHead = giver;
+		GameObject lg = Pic("LastGhost", null, 0, 3);
+		LastGhost last = lg.AddComponent<LastGhost>();
+		last.hracka = pt;
+		last.hit = poof;
+		lg.SetActive(false);
+		fin.lastGhost = lg;
+	}
+
+	// ---- the village after the finale ----
+
+	static void FinaleVillage()
+	{
+		Layers();
+		GameControl gc = Control();
+		love = Pic("Love", P, 0, 0);
+		GroundPiece(0, 40);
+		Hunger(gc, C, true);
+		gc.hungerGO.SetActive(false);
+		Runner("Companion", null, 2, false, true, true);
+		Runner("Prince", null, 6, true, true, true);
 	}
 }

@@ -1249,10 +1249,10 @@ public class Hrac : MonoBehaviour
             gc.ghostsMax = gc.ghosts;
         }
 
-        // restarted is set before calling Restart, so this path always saves and reloads the scene
-        // without the unlock screen.
+        // The defeat panel shows, and Restart's first call shows the unlock screen; its button
+        // calls Restart again to save and reload the scene.
         gc.win = false;
-        restarted = true;
+        Defeated();
 
         Restart();
     }

@@ -21,7 +21,6 @@ namespace UnityEngine
 		internal static int frame, suspend;
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static string pendingScene;
-		internal static LoadSceneMode pendingMode;
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		public static TextWriter Output { get; set; } = Console.Out;
@@ -52,7 +51,7 @@ namespace UnityEngine
 			{
 				string name = pendingScene;
 				pendingScene = null;
-				LoadNow(name, pendingMode);
+				LoadNow(name);
 				DestroyDue();
 			}
 			objects.RemoveAll(g => g.destroyed);
@@ -252,19 +251,17 @@ namespace UnityEngine
 			c.destroyed = true;
 		}
 
-		static void LoadNow(string name, LoadSceneMode mode)
+		static void LoadNow(string name)
 		{
 			if (!scenes.TryGetValue(name, out var build))
 			{
 				Print("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
 				return;
 			}
-			if (mode == LoadSceneMode.Single)
-				foreach (var go in objects.ToArray())
-					if (!go.destroyed && go.transform.parentT == null && !go.keep) DestroyNow(go);
+			foreach (var go in objects.ToArray())
+				if (!go.destroyed && go.transform.parentT == null && !go.keep) DestroyNow(go);
 			objects.RemoveAll(g => g.destroyed);
 			int first = objects.Count;
-			SceneManager.activeScene = name;
 			// The scene's objects get Awake/OnEnable once all of them exist, as when Unity loads a scene.
 			suspend++;
 			try { build(); }
@@ -313,22 +310,12 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
-
-	public struct Scene
-	{
-		public string name { get; internal set; }
-	}
+	public enum LoadSceneMode { Single }
 
 	public static class SceneManager
 	{
-		internal static string activeScene = "";
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode)
-		{
-			Engine.pendingScene = sceneName;
-			Engine.pendingMode = mode;
-		}
-		public static Scene GetActiveScene() { return new Scene { name = activeScene }; }
+		// Done at the end of the current frame.
+		public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }
+		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.pendingScene = sceneName; }
 	}
 }

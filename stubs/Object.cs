@@ -90,8 +90,6 @@ namespace UnityEngine
 			Engine.RefreshTree(this);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
@@ -169,7 +167,6 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string tag) { return go.tag == tag; }
 		internal virtual void Cloned() { }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }

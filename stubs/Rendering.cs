@@ -19,7 +19,6 @@ namespace UnityEngine
 		HashSet<string> triggers = new HashSet<string>();
 		public float speed { get; set; } = 1f;
 		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
 		public void SetTrigger(string name) { triggers.Add(name); }
 		internal override void Cloned() { bools = new Dictionary<string, bool>(bools); triggers = new HashSet<string>(triggers); }
 	}

@@ -35,7 +35,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { foreach (var c in calls.ToArray()) c(); }
 		internal override UnityEventBase CloneRemapped(Dictionary<Object, Object> map)
 		{
