@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -128,9 +127,12 @@ public static class Host
 	/// Every object of the scene; the stand-in keeps its list to itself (Unity's FindObjectsOfType
 	/// would do this).
 	/// </summary>
-	static GameObject[] All()
+	static IEnumerable<GameObject> All()
 	{
-		return ((List<GameObject>)typeof(Engine).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).ToArray();
+		foreach (Transform t in Object.FindObjectsOfType<Transform>())
+		{
+			yield return t.gameObject;
+		}
 	}
 
 	/// <summary>

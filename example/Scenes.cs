@@ -568,6 +568,8 @@ public static class Scenes
 	static GameObject Runner(string name, Transform parent, float x, bool prince, bool end, bool moving)
 	{
 		GameObject go = Body(name, "Hero", parent, x, 0.5f, 0.5f, EnemyLayer);
+		// Stands in for the ground's friction: a runner whose Pohyb stops comes to rest.
+		go.GetComponent<Rigidbody2D>().drag = 5f;
 		go.AddComponent<Pohyb>().enabled = moving;
 		FinaleRun fr = go.AddComponent<FinaleRun>();
 		fr.prince = prince;

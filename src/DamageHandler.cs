@@ -1779,13 +1779,13 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
                 {
                     int rnd = Random.Range(1, 101);
                     // In main quest 0 the second villager always trains Health; before that it
-                    // never does.
+                    // never does. villagersKilled counts this one only further down.
                     if (gc.mainQuest == 0) {
-                        if (gc.villagersKilled == 2)
+                        if (gc.villagersKilled == 1)
                         {
                             rnd = 1;
                         }
-                        else if (gc.villagersKilled < 2)
+                        else if (gc.villagersKilled < 1)
                         {
                             rnd = 100;
                         }

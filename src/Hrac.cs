@@ -1268,11 +1268,11 @@ public class Hrac : MonoBehaviour
 
     /// <summary>
     /// While restarted is false, the first call shows the next unlock batch and advances
-    /// heroesUnlockCap. Any later call, or a cap of 10 or more, saves and reloads the scene.
+    /// heroesUnlockCap. Any later call, or a cap past 10, saves and reloads the scene.
     /// </summary>
     public void Restart()
     {
-        if (restarted == false && gc.heroesUnlockCap < 10)
+        if (restarted == false && gc.heroesUnlockCap <= 10)
         {
             restarted = true;
             gc.heroesUnlocker.parent.gameObject.SetActive(true);

@@ -51,8 +51,7 @@ public class TrainPay : MonoBehaviour, IPointerClickHandler
                     gc.Reward(-1, 3, -1, gc.trainThis);
                 }
                 gc.showJar = true;
-                // The jar shows only when finished with at least one golden ghost.
-                if (gc.finished && gc.goldenGhosts > 0)
+                if (gc.finished || gc.goldenGhosts > 0)
                 {
                     gc.jar.SetActive(true);
                 }

@@ -4,8 +4,8 @@ using UnityEngine.UI;
 /// <summary>
 /// A thing that falls off an enemy: a weapon, shield, helmet or fruit. poz is the depth DamageHandler
 /// gives a dropped weapon; kolikOvoce is how many fruit it is worth. Once off its carrier (no
-/// parent) it lies where it lands and goes after 5 s; a fruit (with Fruit) is collected when the
-/// player reaches it.
+/// parent) it lies where it lands and goes after 5 s; a fruit (with Fruit) or a key is collected
+/// when the player reaches it.
 /// </summary>
 public class WeaponFallOff : MonoBehaviour
 {
@@ -34,9 +34,19 @@ public class WeaponFallOff : MonoBehaviour
             Destroy(gameObject, 5f);
         }
         Fruit fruit = GetComponent<Fruit>();
-        if (fruit != null && Vector2.Distance(transform.position, hrac.transform.position) < 0.7f)
+        if (Vector2.Distance(transform.position, hrac.transform.position) < 0.7f)
         {
-            Collect(fruit.fruitID);
+            if (fruit != null)
+            {
+                Collect(fruit.fruitID);
+            }
+            else if (name == "Key(Clone)")
+            {
+                // A key opens one locked chest (DamageHandler).
+                GameControl.control.keys++;
+                enabled = false;
+                Destroy(gameObject);
+            }
         }
     }
 

@@ -25,6 +25,14 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			var found = new List<T>();
+			foreach (var go in Engine.objects)
+				if (!go.destroyed && go.activeInHierarchy)
+					foreach (var c in go.components) if (c is T t) found.Add(t);
+			return found.ToArray();
+		}
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return Cloner.Clone(original, null, false, null);

@@ -13,6 +13,8 @@ namespace UnityEngine
 		public Vector2 velocity { get; set; }
 		public float mass { get; set; } = 1f;
 		public float gravityScale { get; set; } = 1f;
+		// Linear damping: velocity *= 1 / (1 + drag * step) after forces, as Box2D does.
+		public float drag { get; set; }
 		public bool isKinematic { get; set; }
 		public RigidbodyConstraints2D constraints { get; set; }
 
@@ -96,6 +98,7 @@ namespace UnityEngine
 					{
 						if (!rb.isKinematic) rb.velocity += gravity * rb.gravityScale * dt + rb.force / rb.mass * dt;
 						rb.force = Vector2.zero;
+						rb.velocity *= 1f / (1f + dt * rb.drag);
 						Vector2 d = rb.velocity * dt;
 						rb.transform.position += (Vector3)d;
 						moved[rb] = d;
@@ -172,7 +175,8 @@ namespace UnityEngine
 			Deliver(p.a, p.b, trigger, phase);
 			Deliver(p.b, p.a, trigger, phase);
 		}
-		// To the scripts (enabled or not) of the collider's object and of its body's object.
+		// To the enabled scripts of the collider's object and of its body's object (a plain stand-in:
+		// Unity would also tell disabled ones).
 		static void Deliver(Collider2D self, Collider2D other, bool trigger, string phase)
 		{
 			if (self.gameObject.destroyed) return;
@@ -184,7 +188,7 @@ namespace UnityEngine
 				if (go.destroyed || !go.activeInHierarchy) continue;
 				foreach (var c in go.components.ToArray())
 				{
-					if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
+					if (!(c is MonoBehaviour mb) || mb.destroyed || !mb.enabled) continue;
 					if (trigger) Engine.Send(mb, "OnTrigger" + phase + "2D", other);
 					else Engine.Send(mb, "OnCollision" + phase + "2D", new Collision2D(other));
 				}
