@@ -544,63 +544,30 @@ public class GameControl : MonoBehaviour
 
     public void Lucky()
     {
-        int rnd = Random.Range(1, 101);
-        if (!skillsList[11].skillUpgrade && (100 - skillsList[11].skillF) / 5 + 1 > rnd && logSpamPrevent == false)
-        {
-            TrainingTable(skillsList[11].skillF);
-            SkillAdds(11, randomfortraining);
-            if (prefabTextCanvas != null && !textCanvasOnce)
-            {
-                logSpamPrevent = true;
-                textCanvasOnce = true;
-                TextCanvas();
-                textCanvas.transform.SetParent(log.transform, false);
-                Invoke("TextCanvasOnce", player.textCanvasWaitTime);
-                if (en)
-                {
-                    textCanvas.GetComponentInChildren<Text>().text = "<color=#ff9900>Lucky</color> has increased by " + Mathf.Round(randomfortraining * 10) / 10 + "<b>%</b>\nIt is now " + Mathf.Round(skillsList[11].skillF * 10) / 10 + "<b>%</b>";
-                }
-                else if (cz)
-                {
-                    textCanvas.GetComponentInChildren<Text>().text = "<color=#ff9900>Stesti</color> se zvysilo o " + Mathf.Round(randomfortraining * 10) / 10 + "<b>%</b>\nA je " + Mathf.Round(skillsList[11].skillF * 10) / 10 + "<b>%</b>";
-                }
-            }
-        }
+        SkillTraining(11, 5, "Lucky", "Stesti", "se zvysilo");
     }
 
     public void Loot()
     {
-        int rnd = Random.Range(1, 101);
-        if (!skillsList[15].skillUpgrade && (100 - skillsList[15].skillF) / 6 + 1 > rnd && logSpamPrevent == false)
-        {
-            TrainingTable(skillsList[15].skillF);
-            SkillAdds(15, randomfortraining);
-            if (prefabTextCanvas != null && !textCanvasOnce)
-            {
-                logSpamPrevent = true;
-                textCanvasOnce = true;
-                TextCanvas();
-                textCanvas.transform.SetParent(log.transform, false);
-                Invoke("TextCanvasOnce", player.textCanvasWaitTime);
-                if (en)
-                {
-                    textCanvas.GetComponentInChildren<Text>().text = "<color=#ff9900>Loot</color> has increased by " + Mathf.Round(randomfortraining * 10) / 10 + "<b>%</b>\nIt is now " + Mathf.Round(skillsList[15].skillF * 10) / 10 + "<b>%</b>";
-                }
-                else if (cz)
-                {
-                    textCanvas.GetComponentInChildren<Text>().text = "<color=#ff9900>Korist</color> se zvysila o " + Mathf.Round(randomfortraining * 10) / 10 + "<b>%</b>\nA je " + Mathf.Round(skillsList[15].skillF * 10) / 10 + "<b>%</b>";
-                }
-            }
-        }
+        SkillTraining(15, 6, "Loot", "Korist", "se zvysila");
     }
 
     public void Primal()
     {
+        SkillTraining(16, 4, "Primal", "Divokost", "se zvysila");
+    }
+
+    /// <summary>
+    /// The training roll the other skills use: chance (100 - skillF) / delitel + 1 of 100, then a
+    /// TrainingTable step and one log line.
+    /// </summary>
+    void SkillTraining(int id, int delitel, string jmeno, string jmenoCZ, string zvysil)
+    {
         int rnd = Random.Range(1, 101);
-        if (!skillsList[16].skillUpgrade && (100 - skillsList[16].skillF) / 4 + 1 > rnd && logSpamPrevent == false)
+        if (!skillsList[id].skillUpgrade && (100 - skillsList[id].skillF) / delitel + 1 > rnd && logSpamPrevent == false)
         {
-            TrainingTable(skillsList[16].skillF);
-            SkillAdds(16, randomfortraining);
+            TrainingTable(skillsList[id].skillF);
+            SkillAdds(id, randomfortraining);
             if (prefabTextCanvas != null && !textCanvasOnce)
             {
                 logSpamPrevent = true;
@@ -610,11 +577,11 @@ public class GameControl : MonoBehaviour
                 Invoke("TextCanvasOnce", player.textCanvasWaitTime);
                 if (en)
                 {
-                    textCanvas.GetComponentInChildren<Text>().text = "<color=#ff9900>Primal</color> has increased by " + Mathf.Round(randomfortraining * 10) / 10 + "<b>%</b>\nIt is now " + Mathf.Round(skillsList[16].skillF * 10) / 10 + "<b>%</b>";
+                    textCanvas.GetComponentInChildren<Text>().text = "<color=#ff9900>" + jmeno + "</color> has increased by " + Mathf.Round(randomfortraining * 10) / 10 + "<b>%</b>\nIt is now " + Mathf.Round(skillsList[id].skillF * 10) / 10 + "<b>%</b>";
                 }
                 else if (cz)
                 {
-                    textCanvas.GetComponentInChildren<Text>().text = "<color=#ff9900>Divokost</color> se zvysila o " + Mathf.Round(randomfortraining * 10) / 10 + "<b>%</b>\nA je " + Mathf.Round(skillsList[16].skillF * 10) / 10 + "<b>%</b>";
+                    textCanvas.GetComponentInChildren<Text>().text = "<color=#ff9900>" + jmenoCZ + "</color> " + zvysil + " o " + Mathf.Round(randomfortraining * 10) / 10 + "<b>%</b>\nA je " + Mathf.Round(skillsList[id].skillF * 10) / 10 + "<b>%</b>";
                 }
             }
         }
