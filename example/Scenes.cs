@@ -735,7 +735,8 @@ public static class Scenes
 		NewQuest nq = giver.AddComponent<NewQuest>();
 		nq.hideThis = new GameObject[] { giver };
 		nq.middlePanel = mcg;
-		nq.vety = new string[3];
+		// Unity serializes a string array with empty strings, never nulls.
+		nq.vety = new string[] { "", "", "" };
 		giver.SetActive(false);
 		gc.newQuest = giver;
 		gc.q123opened = new GameObject[3];
@@ -866,6 +867,8 @@ public static class Scenes
 		evolve.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 220);
 		evolve.GetComponent<Skill>().evolve = true;
 		evolve.GetComponent<Skill>().trainPay = trainPay;
+		// Evolving is paid on the pay panel, which the click shows (Skill shows it only for upgrades).
+		evolve.GetComponent<Skill>().showThis = new GameObject[] { tip, pay };
 		gc.evolveGo = evolve;
 		gc.skillList[0] = evolve;
 		menu.SetActive(false);

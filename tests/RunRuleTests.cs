@@ -1,0 +1,152 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class RunRuleTests : RunGame
+{
+	/// <summary>
+	/// A copy of one of the spawner's heroes, standing right in front of the running player.
+	/// </summary>
+	DamageHandler Facing(string name)
+	{
+		GameObject prefab = gc.spawnEnemies.heroesT1.First(g => g.name == name);
+		Vector3 p = gc.player.transform.position;
+		GameObject go = Object.Instantiate(prefab, new Vector3(p.x - 0.75f, 0.4f, 0), Quaternion.identity);
+		return go.GetComponent<DamageHandler>();
+	}
+
+	[Theory]
+	[InlineData("ShieldBearer", 0f, false, "Shielded", 2, false)]
+	[InlineData("ShieldBearer", 29f, false, "Shielded", 2, false)]
+	[InlineData("ShieldBearer", 30f, false, "Bashed", 1, true)]
+	[InlineData("ShieldBearer", 35f, true, "Shielded", 2, false)]
+	[InlineData("ShieldBearer", 40f, true, "Bashed", 1, true)]
+	[InlineData("Mage", 59f, false, null, 3, false)]
+	[InlineData("Mage", 60f, false, "Bashed", 2, true)]
+	[InlineData("Mage", 60f, true, null, 3, false)]
+	public void ShieldHelmetAndBash(string enemy, float bash, bool upgraded, string shown, int health, bool through)
+	{
+		Ready();
+		Do("click Start", "wait 50");
+		Skill(7, bash, upgraded);
+		// No training meanwhile: it could raise the skill to its cap.
+		gc.logSpamPrevent = true;
+		DamageHandler dh = Facing(enemy);
+		Do("wait 2");
+		dh.shieldHP = 2;
+		GameObject gear = dh.shield ?? dh.helmet;
+		string said = Do("down Attack", "up Attack", "wait 20");
+
+		Assert.Equal(health, dh.health);
+		if (shown != null)
+		{
+			Assert.Contains("Popup: " + shown, said);
+		}
+		Assert.Equal(through, gear.transform.parent == null);
+		Assert.False(dh.magicShield && through);
+	}
+
+	[Theory]
+	[InlineData(0, 13, 9, 9, 8, new[] { 1 })]
+	[InlineData(4, 13, 0, 9, 8, new[] { 1 })]
+	[InlineData(4, 13, 9, 9, 8, new[] { 1, 2 })]
+	[InlineData(7, 13, 9, 9, 0, new[] { 1, 2, 3 })]
+	[InlineData(10, 13, 9, 9, 8, new[] { 1, 2, 3, 4 })]
+	[InlineData(20, 13, 9, 9, 8, new[] { 2, 3, 4 })]
+	public void HeroTierByRenown(int renown, int t1, int t2, int t3, int t4, int[] tiers)
+	{
+		Ready();
+		gc.renown = renown;
+		gc.heroesT1Unlocked = t1;
+		gc.heroesT2Unlocked = t2;
+		gc.heroesT3Unlocked = t3;
+		gc.heroesT4Unlocked = t4;
+		SpawnEnemies se = gc.spawnEnemies;
+		MethodInfo pools = typeof(SpawnEnemies).GetMethod("HeroesOrder", BindingFlags.NonPublic | BindingFlags.Instance);
+		MethodInfo pick = typeof(SpawnEnemies).GetMethod("Heroes", BindingFlags.NonPublic | BindingFlags.Instance);
+		var seen = new System.Collections.Generic.SortedSet<int>();
+		for (int i = 0; i < 200; i++)
+		{
+			pools.Invoke(se, null);
+			pick.Invoke(se, null);
+			seen.Add(se.tier);
+		}
+		Assert.Equal(tiers, seen.ToArray());
+	}
+
+	/// <summary>
+	/// A swordsman strikes the player; what the player's skills and buttons make of it.
+	/// </summary>
+	[Theory]
+	[InlineData(true, 0f, 0f, "Blocked", 3, 6f)]
+	[InlineData(true, 0f, 1f, "Blocked", 3, 3.6f)]
+	[InlineData(true, 0f, 30f, "Blocked", 3, 1.2f)]
+	[InlineData(true, 0f, 60f, "Blocked", 3, 0f)]
+	[InlineData(false, 200f, 0f, "Dodged", 3, 0f)]
+	[InlineData(false, 0f, -1f, null, 2, 0f)]
+	public void BlockDodgeOrHurt(bool block, float dodge, float blockSkill, string shown, int health, float hunger)
+	{
+		Ready(() => gc.skillsList[3].skillF = 22);
+		Do("click Start", "wait 50");
+		if (dodge > 0)
+		{
+			Skill(1, dodge);
+		}
+		gc.skillsList[8].skillF = System.Math.Max(blockSkill, 0);
+		DamageHandler dh = Facing("Swordsman");
+		Do("wait 2");
+		float hungerBefore = gc.hungerMin;
+		if (block)
+		{
+			Do("down Attack", "down Jump", "wait 3");
+		}
+		dh.GetComponent<EnemyUtok>().enabled = true;
+		string said = Do("wait 60");
+
+		Assert.Equal(health, gc.player.health);
+		if (shown != null)
+		{
+			Assert.Contains("Popup: " + shown, said);
+		}
+		Assert.Equal(hunger, gc.hungerMin - hungerBefore, 3);
+	}
+
+	[Theory]
+	[InlineData(true, 100f, false, true)]
+	[InlineData(true, 100f, true, false)]
+	[InlineData(false, 100f, false, false)]
+	public void Revive(bool active, float f, bool revivedBefore, bool revives)
+	{
+		Ready();
+		Do("click Start", "wait 50");
+		gc.skillsList[13].skillActive = active;
+		gc.skillsList[13].skillF = f;
+		gc.skillsList[13].skillUpgrade = true;
+		gc.revived = revivedBefore;
+		Facing("Swordsman").GetComponent<EnemyUtok>().enabled = true;
+		Assert.True(Until(() => gc.player.dead, 200));
+		string said = Do("wait 220");
+
+		Assert.Equal(revives ? 1 : 0, gc.skillsList[13].used);
+		Assert.Equal(revives, said.Contains("Popup: Revived"));
+		Assert.Equal(!revives, said.Contains("VictoryText: Defeated"));
+	}
+
+	[Theory]
+	[InlineData(8f, "StomachFull")]
+	[InlineData(8.2f, "StomachMid")]
+	[InlineData(14f, "StomachMid")]
+	[InlineData(14.2f, "StomachEmpty")]
+	public void StomachMeter(float hunger, string sprite)
+	{
+		Ready();
+		Do("click Start", "wait 1");
+		gc.hungerMin = hunger;
+		Do("wait 400");
+		Assert.Equal(sprite, gc.hungerGO.GetComponent<UnityEngine.UI.Image>().sprite.name);
+		float fill = gc.hungerGO.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().fillAmount;
+		float pct = hunger / gc.hungerMax;
+		Assert.InRange(fill, 0.9f - pct - 0.01f, 1 - pct + 0.01f);
+	}
+}
