@@ -30,6 +30,22 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// A saved game past the tutorial (set changes it before the save), started again by the host;
+	/// returns what its first frame printed.
+	/// </summary>
+	protected string Saved(Action<GameControl> set = null, int seed = 1)
+	{
+		Start(seed);
+		gc.tutorial = false;
+		gc.tutorial2 = false;
+		gc.win = false;
+		set?.Invoke(gc);
+		gc.Save();
+		Start(seed);
+		return Do("wait 1");
+	}
+
+	/// <summary>
 	/// Runs the host's command lines and returns what the screen printed meanwhile.
 	/// </summary>
 	protected string Do(params string[] lines)

@@ -27,7 +27,7 @@ public class RunRuleTests : RunGame
 	[InlineData("Mage", 60f, true, null, 3, false)]
 	public void ShieldHelmetAndBash(string enemy, float bash, bool upgraded, string shown, int health, bool through)
 	{
-		Ready();
+		Saved();
 		Do("click Start", "wait 50");
 		Skill(7, bash, upgraded);
 		// No training meanwhile: it could raise the skill to its cap.
@@ -56,7 +56,7 @@ public class RunRuleTests : RunGame
 	[InlineData(20, 13, 9, 9, 8, new[] { 2, 3, 4 })]
 	public void HeroTierByRenown(int renown, int t1, int t2, int t3, int t4, int[] tiers)
 	{
-		Ready();
+		Saved();
 		gc.renown = renown;
 		gc.heroesT1Unlocked = t1;
 		gc.heroesT2Unlocked = t2;
@@ -87,7 +87,7 @@ public class RunRuleTests : RunGame
 	[InlineData(false, 0f, -1f, null, 2, 0f)]
 	public void BlockDodgeOrHurt(bool block, float dodge, float blockSkill, string shown, int health, float hunger)
 	{
-		Ready(() => gc.skillsList[3].skillF = 22);
+		Saved(g => gc.skillsList[3].skillF = 22);
 		Do("click Start", "wait 50");
 		if (dodge > 0)
 		{
@@ -118,7 +118,7 @@ public class RunRuleTests : RunGame
 	[InlineData(false, 100f, false, false)]
 	public void Revive(bool active, float f, bool revivedBefore, bool revives)
 	{
-		Ready();
+		Saved();
 		Do("click Start", "wait 50");
 		gc.skillsList[13].skillActive = active;
 		gc.skillsList[13].skillF = f;
@@ -140,7 +140,7 @@ public class RunRuleTests : RunGame
 	[InlineData(14.2f, "StomachEmpty")]
 	public void StomachMeter(float hunger, string sprite)
 	{
-		Ready();
+		Saved();
 		Do("click Start", "wait 1");
 		gc.hungerMin = hunger;
 		Do("wait 400");

@@ -8,21 +8,6 @@ using Xunit;
 public abstract class RunGame : GameTest
 {
 	/// <summary>
-	/// A game past the tutorial, as its save file has it (set then), started again by the host.
-	/// </summary>
-	protected void Ready(System.Action set = null, int seed = 1)
-	{
-		Start(seed);
-		gc.tutorial = false;
-		gc.tutorial2 = false;
-		gc.win = false;
-		set?.Invoke();
-		gc.Save();
-		Start(seed);
-		Do("wait 1");
-	}
-
-	/// <summary>
 	/// Waits frame by frame, at most max frames, until cond holds; says whether it did.
 	/// </summary>
 	protected bool Until(System.Func<bool> cond, int max)
@@ -71,7 +56,7 @@ public class RunTests : RunGame
 	[Fact]
 	public void Job03_TheRun()
 	{
-		Ready(null, 6);
+		Saved(null, 6);
 		Do("click Start", "wait 1");
 		Assert.True(gc.player.started);
 		// Heroes come once a villager has been eaten; this wave's heroes are a boss's.
@@ -94,7 +79,7 @@ public class RunTests : RunGame
 	[Fact]
 	public void Job04_PlayerControls()
 	{
-		Ready();
+		Saved();
 		Do("click Start", "wait 50");
 		Hrac h = gc.player;
 		float y = h.transform.position.y;
@@ -120,7 +105,7 @@ public class RunTests : RunGame
 	[Fact]
 	public void Job05_Fighting()
 	{
-		Ready();
+		Saved();
 		Do("click Start");
 		Assert.True(FightUntil(() => gc.villagersKilled == 1));
 		DamageHandler villager = Object.FindObjectsOfType<DamageHandler>().First(d => d.tag == "Villager" && d.dead);
@@ -136,7 +121,7 @@ public class RunTests : RunGame
 	[Fact]
 	public void Job06_EnemiesFightBack()
 	{
-		Ready(() => gc.skillsList[3].skillF = 22);
+		Saved(g => gc.skillsList[3].skillF = 22);
 		Transform hearts = gc.player.healthBar.transform;
 		Assert.Equal(3, gc.player.health);
 		Do("click Start", "wait 1");
@@ -153,7 +138,7 @@ public class RunTests : RunGame
 	[Fact]
 	public void Job07_EnemyBehaviours()
 	{
-		Ready();
+		Saved();
 		Do("click Start");
 		DamageHandler villager = null;
 		Assert.True(Until(() => (villager = Alive().FirstOrDefault(d => d.tag == "Villager")) != null, 600));
@@ -171,7 +156,7 @@ public class RunTests : RunGame
 	[Fact]
 	public void Job08_Death()
 	{
-		Ready();
+		Saved();
 		Do("click Start", "wait 1");
 		gc.villagersKilled = 1;
 		Assert.True(Until(() => gc.player.dead, 1500));
@@ -190,7 +175,7 @@ public class RunTests : RunGame
 	[Fact]
 	public void Job09_HungerAndVictory()
 	{
-		Ready();
+		Saved();
 		Do("click Start", "wait 1");
 		gc.hungerMin = 2;
 		Assert.True(FightUntil(() => gc.victory));
@@ -210,7 +195,7 @@ public class RunTests : RunGame
 	[Fact]
 	public void Job10_GhostsAndSouls()
 	{
-		Ready(() => gc.ghosts = 10);
+		Saved(g => gc.ghosts = 10);
 		Assert.Equal(3, gc.ghostStorage);
 		Assert.Equal(3, Object.FindObjectsOfType<GhostIntoPlayer>().Length);
 		Do("click Start", "wait 1");
@@ -241,7 +226,7 @@ public class RunTests : RunGame
 	[Fact]
 	public void Job15_Finale()
 	{
-		Ready(() => { gc.goldenGhosts = 10; gc.finale = true; });
+		Saved(g => { gc.goldenGhosts = 10; gc.finale = true; });
 		Assert.True(gc.player.GetComponent<Finale>().enabled);
 		Assert.True(Until(() => GameObject.Find("Prince(Clone)") != null, 700));
 		Assert.Equal(0, gc.goldenGhosts);

@@ -11,20 +11,6 @@ using Xunit;
 /// </summary>
 public class VillageRuleTests : GameTest
 {
-	/// <summary>
-	/// A saved game past the tutorial, set up by set, then the host started on it and its scene begun.
-	/// </summary>
-	protected void Saved(Action<GameControl> set)
-	{
-		Start();
-		gc.tutorial = false;
-		gc.win = false;
-		set(gc);
-		gc.Save();
-		Start();
-		Do("wait 1");
-	}
-
 	[Fact]
 	public void SaveAndLoad_KeepEverySavedField()
 	{

@@ -12,19 +12,6 @@ public class VillageTests : GameTest
 {
 	protected string SaveFile { get { return Application.persistentDataPath + "/playerInfo.dat"; } }
 
-	/// <summary>
-	/// A saved game past the tutorial, set up by set, then the host started on it.
-	/// </summary>
-	protected void Saved(Action<GameControl> set)
-	{
-		Start();
-		gc.tutorial = false;
-		gc.win = false;
-		set(gc);
-		gc.Save();
-		Start();
-	}
-
 	protected static T Find<T>(string name) where T : Component
 	{
 		return GameObject.Find(name).GetComponent<T>();
@@ -235,8 +222,7 @@ public class VillageTests : GameTest
 	[Fact]
 	public void Job17_RatingAndAchievements()
 	{
-		Saved(g => { g.finished = true; g.goldenGhosts = 12; g.goldenGhostsNew = 12; g.highScore = 3; });
-		string s = Do("wait 1");
+		string s = Saved(g => { g.finished = true; g.goldenGhosts = 12; g.goldenGhostsNew = 12; g.highScore = 3; });
 		Assert.Contains("Your best catch 12</color><size=25> Impressive score - Last run 12</size>", s);
 		Assert.Equal(12, gc.highScore);
 		Assert.DoesNotContain("Exception", s);
@@ -293,8 +279,7 @@ public class VillageTests : GameTest
 	[Fact]
 	public void Job20_SmallParts()
 	{
-		Saved(g => { Open(g, 3, 22, 30); g.goldenGhosts = 1; g.goldenGhostsNew = 1; g.shieldsUnlocked = 9; g.mainQuest = 1; });
-		string s = Do("wait 2");
+		string s = Saved(g => { Open(g, 3, 22, 30); g.goldenGhosts = 1; g.goldenGhostsNew = 1; g.shieldsUnlocked = 9; g.mainQuest = 1; }) + Do("wait 1");
 		Assert.Equal(3, GameObject.Find("Hearts").transform.childCount);
 		Assert.Contains("Bubble: This is a powerful ghost..", s);
 		gc.ghosts = 7;
