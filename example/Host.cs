@@ -124,8 +124,7 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Every object of the scene; the stand-in keeps its list to itself (Unity's FindObjectsOfType
-	/// would do this).
+	/// Every active object of the scene.
 	/// </summary>
 	static IEnumerable<GameObject> All()
 	{
@@ -203,8 +202,7 @@ public static class Host
 		}
 		catch (System.Exception e)
 		{
-			var m = new System.Diagnostics.StackTrace(e).GetFrame(0)?.GetMethod();
-			Say(e.GetType().Name + ": " + e.Message + (m == null ? "" : " at " + m.DeclaringType?.Name + "." + m.Name));
+			Debug.LogException(e);
 		}
 	}
 

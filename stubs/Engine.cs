@@ -284,6 +284,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Print(message == null ? "Null" : message.ToString()); }
+		public static void LogException(Exception exception) { Engine.LogException(exception); }
 	}
 
 	public static class Input
