@@ -10,7 +10,7 @@ public class RunRuleTests : RunGame
 	/// </summary>
 	DamageHandler Facing(string name)
 	{
-		GameObject prefab = gc.spawnEnemies.heroesT1.First(g => g.name == name);
+		GameObject prefab = gc.spawnEnemies.heroesT1.Concat(gc.spawnEnemies.villagers).First(g => g.name == name);
 		Vector3 p = gc.player.transform.position;
 		GameObject go = Object.Instantiate(prefab, new Vector3(p.x - 0.75f, 0.4f, 0), Quaternion.identity);
 		return go.GetComponent<DamageHandler>();
@@ -131,6 +131,39 @@ public class RunRuleTests : RunGame
 		Assert.Equal(revives ? 1 : 0, gc.skillsList[13].used);
 		Assert.Equal(revives, said.Contains("Popup: Revived"));
 		Assert.Equal(!revives, said.Contains("VictoryText: Defeated"));
+	}
+
+	/// <summary>
+	/// Main quest 0 (eat 2 villagers): the second villager always trains Health, the first never.
+	/// </summary>
+	[Fact]
+	public void SecondVillagerTrainsHealth()
+	{
+		Saved();
+		Do("click Start", "wait 50");
+		Skill(3, 10);
+		gc.skillsList[3].skillCap = 30;
+		DamageHandler first = Facing("Villager");
+		Assert.True(FightUntil(() => first.dead));
+		Assert.Equal(10f, gc.skillsList[3].skillF);
+		Do("wait 100");
+		DamageHandler second = Facing("Villager");
+		Assert.True(FightUntil(() => second.dead));
+		Assert.True(gc.skillsList[3].skillF > 10);
+	}
+
+	/// <summary>
+	/// The last unlock batch (cap 10) still shows on defeat; after it a defeat goes straight home.
+	/// </summary>
+	[Fact]
+	public void LastUnlockBatch()
+	{
+		Saved(g => g.heroesUnlockCap = 10);
+		Do("click Start", "wait 50");
+		Facing("Swordsman").GetComponent<EnemyUtok>().enabled = true;
+		Assert.True(Until(() => gc.player.dead, 200));
+		Assert.Contains("HeroName: None", Do("wait 220"));
+		Assert.Equal(11, gc.heroesUnlockCap);
 	}
 
 	[Theory]

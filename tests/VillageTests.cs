@@ -143,6 +143,7 @@ public class VillageTests : GameTest
 			Open(g, 3, 30, 30);
 			g.skillsList[3].skillUpgrade = true;
 			g.ghostStorage = 50;
+			g.goldenGhosts = 1;
 			for (int i = 0; i < 8; i++) { g.fruitList.Add(new FruitsList("F" + i, i, 5)); }
 		});
 		Do("wait 2", "click Skills", "wait 1", "click Health");
@@ -168,6 +169,7 @@ public class VillageTests : GameTest
 		gc.free = false;
 		s = Do("click TrainPay", "wait 2");
 		Assert.Equal(20, gc.ghostStorage);
+		Assert.True(gc.jar.activeSelf);
 		Assert.Contains("Health</color> increased by", s);
 		Assert.True(gc.skillsList[3].skillF > 30);
 	}
