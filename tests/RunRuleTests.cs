@@ -166,6 +166,29 @@ public class RunRuleTests : RunGame
 		Assert.Equal(11, gc.heroesUnlockCap);
 	}
 
+	/// <summary>
+	/// A locked chest without a key stays shut; a dropped key is picked up and opens the next one.
+	/// </summary>
+	[Fact]
+	public void KeyOpensChest()
+	{
+		Saved();
+		Do("click Start", "wait 50");
+		GameObject chest = gc.spawnEnemies.blockade.First(g => g.name == "Chest");
+		DamageHandler first = Object.Instantiate(chest, gc.player.transform.position + new Vector3(-0.75f, 0, 0), Quaternion.identity).GetComponent<DamageHandler>();
+		Assert.True(FightUntil(() => first.dead));
+		Assert.Contains("Locked", screen.ToString());
+		Assert.Equal(0, gc.fruits);
+
+		GameObject key = Object.Instantiate(gc.spawnEnemies.heroesT1[0].GetComponent<DamageHandler>().keyGo, gc.player.transform.position + new Vector3(-1f, 0, 0), Quaternion.identity);
+		key.GetComponent<Rigidbody2D>().isKinematic = false;
+		Assert.True(Until(() => gc.keys == 1, 200));
+		DamageHandler second = Object.Instantiate(chest, gc.player.transform.position + new Vector3(-0.75f, 0, 0), Quaternion.identity).GetComponent<DamageHandler>();
+		Assert.True(FightUntil(() => second.dead));
+		Assert.Equal(0, gc.keys);
+		Assert.True(Until(() => gc.fruits == second.kolikOvoce, 300));
+	}
+
 	[Theory]
 	[InlineData(8f, "StomachFull")]
 	[InlineData(8.2f, "StomachMid")]
