@@ -388,7 +388,8 @@ public static class Scenes
 		sword.keyGo = key;
 
 		DamageHandler shield = Enemy("ShieldBearer", "Hero", 0.4f, 2, 2);
-		Attack(shield);
+		// Its blow stuns: the effect Hrac puts on the player (a projectile has no EnemyUtok above it).
+		Attack(shield).prefabEffect = stunFx;
 		shield.shield = Gear("Shield", shield.transform, 0.3f, 0);
 		shield.shieldHpActive = true;
 		shield.damageResetAttack = true;
@@ -398,7 +399,8 @@ public static class Scenes
 		Attack(spear).enabled = false;
 		GameObject tip = Obj("Spear", spear.transform, 0.5f, 0);
 		tip.tag = "EnemyUtok";
-		tip.layer = EnemyLayer;
+		// Hrac handles (and deflects) a spear with the projectiles, on their layer.
+		tip.layer = Missile;
 		Box<BoxCollider2D>(tip, 0.4f, 0.2f, true);
 		spear.dmg = tip.AddComponent<Damage>();
 		spear.staticAttack = tip;
@@ -421,7 +423,7 @@ public static class Scenes
 		huntress.heroRunAway = true;
 
 		DamageHandler mage = Enemy("Mage", "Hero", 0.3f, 3, 2);
-		Attack(mage, magic).prefabEffect = stunFx;
+		Attack(mage, magic);
 		mage.helmet = Gear("Helmet", mage.transform, 0, 0.45f, false);
 		mage.helmet.GetComponent<Collider2D>().enabled = false;
 		Pic("MagicShield", mage.transform, 0, 0).AddComponent<EffectShield>();
@@ -520,7 +522,8 @@ public static class Scenes
 		Rigidbody2D srb = sp.AddComponent<Rigidbody2D>();
 		srb.gravityScale = 0;
 		srb.constraints = RigidbodyConstraints2D.FreezeRotation;
-		Box<CircleCollider2D>(sp, 0.5f, 0.5f, true);
+		// Its trigger reaches down to the ground below the spawner's height.
+		Box<CircleCollider2D>(sp, 1.4f, 1.4f, true);
 		DamageHandler spider = Foe(sp, -0.3f, 1, 2);
 		sp.AddComponent<Zviratko>();
 		sp.AddComponent<Spider>();
@@ -921,10 +924,26 @@ public static class Scenes
 		fin.questHead = giver;
 		GameObject lg = Pic("LastGhost", null, 0, 3);
 		LastGhost last = lg.AddComponent<LastGhost>();
-		last.hracka = pt;
+		last.hracka = Hracka(fin).transform;
 		last.hit = poof;
 		lg.SetActive(false);
 		fin.lastGhost = lg;
+	}
+
+	/// <summary>
+	/// The one the last ghost flies into: her Finale, with fewer than nine ghosts, makes the princess.
+	/// </summary>
+	static GameObject Hracka(Finale fin)
+	{
+		GameObject go = Pic("Hracka", null, -4, 0.25f);
+		go.AddComponent<Animator>();
+		Finale her = go.AddComponent<Finale>();
+		her.enabled = false;
+		her.ghosts = 0;
+		her.princezna = fin.princezna;
+		her.poof = fin.poof;
+		her.questHead = fin.questHead;
+		return go;
 	}
 
 	// ---- the village after the finale ----

@@ -8,7 +8,8 @@ public class Damage : MonoBehaviour
 {
     public int damage = 1;
     public int hitPowerX = 150;
-    public int hitPowerY = 100;
+    // Enough to lift the player off the ground: landing again ends the knockback (Hrac).
+    public int hitPowerY = 300;
     public bool reflected;
 
     /// <summary>

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// An enemy projectile (arrow, fireball, magic). casting while its caster still holds it; Shoot
-/// sends it straight at the player. With Deflect, the player's attack (or the player while
-/// projectileRelfected is armed) turns a deflectable one back, the same kinds Hrac deflects; a
+/// sends it straight at the player. With Deflect, the player's attack arms projectileRelfected, and
+/// a deflectable one (the same kinds Hrac deflects) that reaches the armed player turns back; a
 /// reflected projectile hurts the hero it reaches through that hero's DamageHandler.
 /// </summary>
 public class EffectArrow : MonoBehaviour
@@ -68,10 +68,15 @@ public class EffectArrow : MonoBehaviour
         }
         if (!reflected)
         {
-            if ((coll.tag == "Utok" || coll.tag == "UtokUp" || coll.tag == "UtokDown" || (coll.tag == "Player" && hrac.projectileRelfected)) && Deflectable())
+            // The player's attack arms Deflect; the projectile turns back as it reaches the player,
+            // where Hrac counts the deflect.
+            if ((coll.tag == "Utok" || coll.tag == "UtokUp" || coll.tag == "UtokDown") && Deflectable())
+            {
+                hrac.projectileRelfected = true;
+            }
+            else if (coll.tag == "Player" && hrac.projectileRelfected && Deflectable())
             {
                 reflected = true;
-                hrac.projectileRelfected = true;
                 smer = -smer;
             }
         }

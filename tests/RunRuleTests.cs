@@ -189,6 +189,18 @@ public class RunRuleTests : RunGame
 		Assert.True(Until(() => gc.fruits == second.kolikOvoce, 300));
 	}
 
+	/// <summary>
+	/// The last ghost flies into her (a Finale with fewer than nine ghosts): the princess comes, the quest giver goes.
+	/// </summary>
+	[Fact]
+	public void LastGhostMakesThePrincess()
+	{
+		Saved(g => { gc.goldenGhosts = 10; gc.finale = true; });
+		Assert.True(Until(() => GameObject.Find("Princess(Clone)") != null, 900));
+		Assert.Null(GameObject.Find("Hracka"));
+		Assert.False(gc.newQuest.activeSelf);
+	}
+
 	[Theory]
 	[InlineData(8f, "StomachFull")]
 	[InlineData(8.2f, "StomachMid")]
