@@ -24,8 +24,7 @@ public class Trap : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D coll)
     {
-        // Trigger messages reach disabled scripts too.
-        if (!enabled || caught || (dh != null && dh.dead))
+        if (caught || (dh != null && dh.dead))
         {
             return;
         }
@@ -39,6 +38,7 @@ public class Trap : MonoBehaviour
             caught = true;
             hrac.trapped = true;
             hrac.trappedVelocity = netForce ? new Vector2(0.3f, 0) : new Vector2(0, 0);
+            // A stun leaves its own text behind (Stun), so the trap sets its text each time.
             hrac.trapText = GameControl.control.cz ? "Lapeny" : "Trapped";
             if (rb != null)
             {

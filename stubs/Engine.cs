@@ -259,7 +259,7 @@ namespace UnityEngine
 				return;
 			}
 			foreach (var go in objects.ToArray())
-				if (!go.destroyed && go.transform.parentT == null && !go.keep) DestroyNow(go);
+				if (!go.destroyed && go.transform.parentT == null) DestroyNow(go);
 			objects.RemoveAll(g => g.destroyed);
 			int first = objects.Count;
 			// The scene's objects get Awake/OnEnable once all of them exist, as when Unity loads a scene.

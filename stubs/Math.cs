@@ -123,7 +123,6 @@ namespace UnityEngine
 	{
 		public const float Rad2Deg = (float)(180 / Math.PI);
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		// Unity rounds halves to the even number, like Math.Round.
 		public static float Round(float f) { return (float)Math.Round(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }

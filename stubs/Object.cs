@@ -35,19 +35,11 @@ namespace UnityEngine
 		}
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return Cloner.Clone(original, null, false, null);
-		}
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return Cloner.Clone(original, parent, false, null);
+			return Cloner.Clone(original, false, null);
 		}
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return Cloner.Clone(original, null, true, Tuple.Create(position, rotation));
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return Cloner.Clone(original, parent, true, Tuple.Create(position, rotation));
+			return Cloner.Clone(original, true, Tuple.Create(position, rotation));
 		}
 
 		// The real work happens at the end of the frame (after t seconds of scaled time).
@@ -56,18 +48,11 @@ namespace UnityEngine
 			if (obj is null) return;
 			Engine.destroyQueue.Add(new KeyValuePair<Object, double>(obj, Engine.now + t));
 		}
-
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.keep = true;
-		}
 	}
 
 	public sealed class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
-		internal bool keep;
 		bool active = true;
 		Transform tr;
 
@@ -239,11 +224,6 @@ namespace UnityEngine
 		{
 			foreach (var c in Engine.coroutines) if (c.owner == (object)this && c.methodName == methodName) c.done = true;
 		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (var c in Engine.coroutines) if (c.owner == (object)this && c.routine == routine) c.done = true;
-		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 	}
 
 	// Instantiate: clones a whole hierarchy and points references into the original at the clone.
@@ -252,7 +232,7 @@ namespace UnityEngine
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-		internal static T Clone<T>(T original, Transform parent, bool placed, Tuple<Vector3, Quaternion> place) where T : Object
+		internal static T Clone<T>(T original, bool placed, Tuple<Vector3, Quaternion> place) where T : Object
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -262,8 +242,7 @@ namespace UnityEngine
 			GameObject root = CopyTree(src, map);
 			root.name = src.name + "(Clone)";
 			var rt = root.transform;
-			if (parent != null) rt.SetParent(parent, false);
-			else { rt.localPosition = src.transform.position; rt.localRotation = src.transform.rotation; }
+			rt.localPosition = src.transform.position; rt.localRotation = src.transform.rotation;
 			if (placed) { rt.position = place.Item1; rt.rotation = place.Item2; }
 			foreach (var pair in map) if (pair.Value is Component c && !(c is Transform)) Remap(c, map);
 			Engine.suspend--;

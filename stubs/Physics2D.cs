@@ -27,7 +27,6 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger { get; set; }
-		public Vector2 offset { get; set; }
 		public Rigidbody2D attachedRigidbody
 		{
 			get
@@ -66,7 +65,7 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		const float Skin = 0.01f;
-		public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+		public static Vector2 gravity { get; } = new Vector2(0, -9.81f);
 		static readonly bool[,] ignored = new bool[32, 32];
 		internal static Dictionary<Pair, bool> contacts = new Dictionary<Pair, bool>();
 
@@ -112,7 +111,7 @@ namespace UnityEngine
 					if (c is Collider2D col && col.enabled)
 					{
 						var rb = col.attachedRigidbody;
-						boxes.Add(new Box { c = col, rb = rb, center = col.transform.TransformPoint(col.offset), half = col.Extents(col.transform.lossyScale), moved = rb != null && moved.TryGetValue(rb, out var m) ? m : Vector2.zero });
+						boxes.Add(new Box { c = col, rb = rb, center = col.transform.position, half = col.Extents(col.transform.lossyScale), moved = rb != null && moved.TryGetValue(rb, out var m) ? m : Vector2.zero });
 					}
 			}
 			boxes.Sort((p, q) => (p.center.x - p.half.x).CompareTo(q.center.x - q.half.x));

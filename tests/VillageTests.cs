@@ -269,6 +269,9 @@ public class VillageTests : GameTest
 		DamageHandler[] foes = UnityEngine.Object.FindObjectsOfType<DamageHandler>().Where(d => d.name.EndsWith("(Clone)")).ToArray();
 		Assert.NotEmpty(foes);
 		Assert.All(foes, d => Assert.Equal(0.5f, d.GetComponent<AudioSource>().volume));
+		Do("down Attack", "wait 6", "up Attack");
+		Assert.Equal(gc.sounds[7], gc.sourceSound.oneShotClip);
+		Assert.Equal(0.5f, gc.sourceSound.oneShotVolume);
 
 		// Falling off the world ends the run: the music fades to nothing.
 		gc.player.transform.position = new Vector3(gc.player.transform.position.x, -6, 0);
