@@ -293,7 +293,6 @@ public class GameControl : MonoBehaviour
         // it waits for the village after it.
         if (win && !finale)
         {
-            win = false;
             forceNewSkill = !tutorial;
             Invoke("NewScroll", 0.5f);
         }
@@ -304,8 +303,10 @@ public class GameControl : MonoBehaviour
         }
     }
 
+    // win is cleared only now: a save before the panel opens keeps it for the next start.
     void NewScroll()
     {
+        win = false;
         newSkill.SetActive(true);
     }
 

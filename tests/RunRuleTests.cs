@@ -47,6 +47,32 @@ public class RunRuleTests : RunGame
 		Assert.False(dh.magicShield && through);
 	}
 
+	/// <summary>
+	/// Deflect breaks a spear that the player's attack meets: at 30 without the upgrade, 40 at any state.
+	/// </summary>
+	[Theory]
+	[InlineData(30f, false, true)]
+	[InlineData(29f, false, false)]
+	[InlineData(35f, true, false)]
+	[InlineData(40f, true, true)]
+	public void DeflectSpear(float deflect, bool upgraded, bool broken)
+	{
+		Saved(g => gc.skillsList[3].skillF = 22);
+		// An attack into the air first: its end disarms Deflect.
+		Do("click Start", "wait 50", "down Attack", "up Attack", "wait 30");
+		Skill(6, deflect, upgraded);
+		gc.logSpamPrevent = true;
+		DamageHandler dh = Facing("SpearBearer");
+		dh.transform.position += new Vector3(-1, 0, 0);
+		Transform tip = dh.staticAttack.transform;
+		Assert.True(Until(() => tip.position.x > gc.player.transform.position.x - 0.8f, 200));
+		string said = Do("down Attack", "up Attack", "wait 30");
+
+		Assert.Equal(broken, said.Contains("Popup: Broken"));
+		Assert.Equal(broken, dh.reflectedSpear);
+		Assert.Equal(broken ? 3 : 2, gc.player.health);
+	}
+
 	[Theory]
 	[InlineData(0, 13, 9, 9, 8, new[] { 1 })]
 	[InlineData(4, 13, 0, 9, 8, new[] { 1 })]

@@ -238,9 +238,9 @@ public class VillageTests : GameTest
 	[Fact]
 	public void Job18_Language()
 	{
+		// A new game's first click: the village is saved and loaded again, the first scroll still comes.
 		Start();
-		gc.win = true;
-		string s = Do("click Czech", "wait 60");
+		string s = Do("wait 5", "click Czech", "wait 60");
 		Assert.True(gc.cz && !gc.en);
 		Assert.Equal("Hrat", Find<Text>("StartLabel").text);
 		Assert.Equal("Ukoly", Find<Text>("QuestsLabel").text);
