@@ -231,7 +231,7 @@ public static class Scenes
 		gc.prefabBoxBubble = box;
 
 		gc.arrowPointer = Ui("ArrowPointer", C, 0, 0);
-		Obj("Arrow", gc.arrowPointer.transform, 0, 0).AddComponent<Animator>();
+		UiImage("Arrow", gc.arrowPointer.transform, 0, 0).gameObject.AddComponent<Animator>();
 		gc.arrowPointer.SetActive(false);
 
 		// The fade from black as the scene opens; FinaleRun later fades back in with it.
@@ -420,6 +420,7 @@ public static class Scenes
 		hr.huntress = true;
 		hr.turnOffAttack = true;
 		hr.stopRuning = true;
+		hr.turnAroundAndAttack = true;
 		huntress.heroRunAway = true;
 
 		DamageHandler mage = Enemy("Mage", "Hero", 0.3f, 3, 2);
@@ -472,7 +473,9 @@ public static class Scenes
 		net.GetComponent<Collider2D>().isTrigger = true;
 		net.AddComponent<Rigidbody2D>();
 
-		SpawnEnemies se = Obj("SpawnEnemies", player, -9, 0.3f).AddComponent<SpawnEnemies>();
+		GameObject rig = Obj("SpawnEnemies", null, -9, 0.3f);
+		rig.AddComponent<Rig>().player = player;
+		SpawnEnemies se = rig.AddComponent<SpawnEnemies>();
 		gc.spawnEnemies = se;
 		GameObject chest = Obstacle("Chest", 1, false);
 		DamageHandler cdh = chest.GetComponent<DamageHandler>();
@@ -666,11 +669,12 @@ public static class Scenes
 		popup = Note("PopupCanvas", "Popup", 0.6f, false);
 
 		// The village: the player paces inside the Menu area until Start. The ground is a ring of
-		// pieces the Looper, far behind the player, moves 75 units ahead as they pass it.
+		// pieces the Looper, far behind the player, moves 75 units ahead as they pass it; it starts
+		// under the whole Menu area, which the finale's runners leave on foot.
 		Box<BoxCollider2D>(Obj("Menu", null, -18.5f, 0.5f), 43, 3, true).gameObject.tag = "Menu";
 		for (int i = 0; i < 15; i++)
 		{
-			GroundPiece(57.3f - 5 * i, 5);
+			GroundPiece(27.3f - 5 * i, 5);
 		}
 
 		GameObject pl = Body("Player", "Player", null, 0, 0.5f, 0.5f, PlayerLayer);
@@ -835,7 +839,6 @@ public static class Scenes
 		fc.ghostinjar.SetActive(false);
 		UseThisSkill x = Btn("X", menu.transform, 300, 250).gameObject.AddComponent<UseThisSkill>();
 		x.isX = true;
-		x.hideThis = new GameObject[] { menu, tip };
 		x.showThis = new GameObject[0];
 
 		GameObject skills = Btn("Skills", village, 150, -150).gameObject;
@@ -861,10 +864,12 @@ public static class Scenes
 		UiText("TrainCost", trainPay.transform, 0, 0);
 		TrainPay tp = trainPay.AddComponent<TrainPay>();
 		tp.closeAsX = x;
-		GameObject premium = Ui("Premium", C, 0, 0);
+		// A click closes the premium prompt again.
+		GameObject premium = Btn("Premium", C, 0, 0, () => Show(tp.getPremium, false)).gameObject;
 		tp.getPremium = Hidden(premium);
 		UiText("PremiumText", premium.transform, 0, 0, "Training with ghosts comes with the full version");
 		gc.trainPay = trainPay;
+		x.hideThis = new GameObject[] { menu, tip, pay, trainPay };
 
 		GameObject evolve = SkillIcon("Evolve", menu.transform, 0, tipTexts, tip);
 		evolve.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 220);

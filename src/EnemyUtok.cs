@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The enemy's attack. While enabled, attackDelay counts down; at 0 the enemy strikes at the player
-/// in front of it (the side it faces: +x at a positive x scale). A melee enemy hides its weapon and
+/// in front of it (the side it faces: +x at a positive x scale, the other way once DamageHandler
+/// has turned it half round). A melee enemy hides its weapon and
 /// shows its utok damage collider for attackTime; a ranged one (ranged set) holds the projectile
 /// for castTime (rangedFire, and the DamageHandler's casting) and then lets it fly. Then
 /// attackDelay = attackCD.
@@ -45,7 +46,7 @@ public class EnemyUtok : MonoBehaviour
             return;
         }
         attackDelay -= Time.deltaTime;
-        if (attackDelay <= 0 && (hrac.position.x - transform.position.x) * transform.localScale.x > 0)
+        if (attackDelay <= 0 && (hrac.position.x - transform.position.x) * transform.localScale.x * (transform.rotation * new Vector3(1, 0, 0)).x > 0)
         {
             attackDelay = attackCD;
             if (animace != null)

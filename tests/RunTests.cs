@@ -86,6 +86,9 @@ public class RunTests : RunGame
 		Do("down Jump", "up Jump", "wait 25");
 		Assert.True(h.jumping);
 		Assert.True(h.transform.position.y > y + 0.3f);
+		// The spawner follows the player along x only.
+		Assert.Equal(0.3f, gc.spawnEnemies.transform.position.y);
+		Assert.InRange(gc.spawnEnemies.transform.position.x - h.transform.position.x, -9.1f, -8.9f);
 
 		Do("down Jump", "up Jump", "wait 8");
 		Assert.True(h.utokDown.activeSelf);
@@ -151,6 +154,13 @@ public class RunTests : RunGame
 		Assert.True(villager.GetComponent<Rigidbody2D>().velocity.x < -0.5f);
 		Assert.True(villager.transform.localScale.x < 0);
 
+		// A huntress, met and beaten once, flees; the player runs past her: she turns and shoots from behind.
+		DamageHandler huntress = Object.Instantiate(gc.spawnEnemies.heroesT1.First(g => g.name == "Huntress"), gc.player.transform.position + new Vector3(-0.75f, 0, 0), Quaternion.identity).GetComponent<DamageHandler>();
+		huntress.inScreen = true;
+		Assert.True(FightUntil(() => huntress.heroRunningAway));
+		huntress.transform.position = gc.player.transform.position + new Vector3(0.7f, 0, 0);
+		Assert.True(Until(() => huntress.GetComponentInChildren<EffectArrow>() != null, 150));
+		Assert.Equal(0, huntress.GetComponent<Pohyb>().speed);
 	}
 
 	[Fact]
@@ -231,6 +241,10 @@ public class RunTests : RunGame
 		Assert.True(Until(() => GameObject.Find("Prince(Clone)") != null, 700));
 		Assert.Equal(0, gc.goldenGhosts);
 		Assert.Null(GameObject.Find("Player"));
+		// The prince runs on his feet out of the Menu area (it ends at x -40).
+		Transform prince = GameObject.Find("Prince(Clone)").transform;
+		Assert.True(Until(() => prince.position.x < -40.3f || prince.position.y < 0, 3000));
+		Assert.True(prince.position.y > 0);
 
 		Assert.True(Until(() => GameObject.Find("Prince") != null, 3000));
 		Assert.True(gc.finale);

@@ -34,6 +34,7 @@ public class VillageTests : GameTest
 		Assert.Contains("NewScroll: NEW SCROLL", s);
 		Assert.Equal(new[] { 3 }, gc.skillsOpened);
 		Assert.True(gc.arrowPointer.activeSelf);
+		Assert.Contains("Arrow (", Do("look"));
 		Assert.False(gc.startButton.interactable || gc.questButton.interactable);
 
 		s = Do("click NewSkill", "wait 100");
@@ -100,8 +101,10 @@ public class VillageTests : GameTest
 		Do("click Slot2");
 		Assert.Equal(1, gc.selectedSkill);
 
+		Assert.True(gc.trainPay.activeSelf);
 		Do("click X");
 		Assert.Null(GameObject.Find("SkillMenu"));
+		Assert.False(gc.pay.activeSelf || gc.trainPay.activeSelf);
 		Assert.True(gc.jar.activeSelf);
 	}
 
@@ -163,8 +166,11 @@ public class VillageTests : GameTest
 		string s = Do("click Health");
 		Assert.Contains("TrainCost: 30", s);
 		Do("click TrainPay");
-		Assert.Equal(1f, gc.trainPay.GetComponent<TrainPay>().getPremium.alpha);
+		CanvasGroup premium = gc.trainPay.GetComponent<TrainPay>().getPremium;
+		Assert.Equal(1f, premium.alpha);
 		Assert.Equal(50, gc.ghostStorage);
+		Do("click Premium");
+		Assert.False(premium.alpha > 0 || premium.blocksRaycasts);
 
 		gc.free = false;
 		s = Do("click TrainPay", "wait 2");
