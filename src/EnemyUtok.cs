@@ -4,10 +4,9 @@ using UnityEngine;
 /// <summary>
 /// The enemy's attack. While enabled, attackDelay counts down; at 0 the enemy strikes at the player
 /// in front of it (the side it faces: +x at a positive x scale, the other way once DamageHandler
-/// has turned it half round). A melee enemy hides its weapon and
-/// shows its utok damage collider for attackTime; a ranged one (ranged set) holds the projectile
-/// for castTime (rangedFire, and the DamageHandler's casting) and then lets it fly. Then
-/// attackDelay = attackCD.
+/// has turned it half round). A melee enemy hides its weapon and shows its utok damage collider for
+/// attackTime; a ranged one (ranged set) holds the projectile for castTime (rangedFire, and the
+/// DamageHandler's casting) and then lets it fly. Then attackDelay = attackCD.
 /// </summary>
 public class EnemyUtok : MonoBehaviour
 {

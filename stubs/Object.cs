@@ -35,11 +35,11 @@ namespace UnityEngine
 		}
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return Cloner.Clone(original, false, null);
+			return Cloner.Clone(original, null);
 		}
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return Cloner.Clone(original, true, Tuple.Create(position, rotation));
+			return Cloner.Clone(original, Tuple.Create(position, rotation));
 		}
 
 		// The real work happens at the end of the frame (after t seconds of scaled time).
@@ -232,7 +232,7 @@ namespace UnityEngine
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-		internal static T Clone<T>(T original, bool placed, Tuple<Vector3, Quaternion> place) where T : Object
+		internal static T Clone<T>(T original, Tuple<Vector3, Quaternion> place) where T : Object
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -243,7 +243,7 @@ namespace UnityEngine
 			root.name = src.name + "(Clone)";
 			var rt = root.transform;
 			rt.localPosition = src.transform.position; rt.localRotation = src.transform.rotation;
-			if (placed) { rt.position = place.Item1; rt.rotation = place.Item2; }
+			if (place != null) { rt.position = place.Item1; rt.rotation = place.Item2; }
 			foreach (var pair in map) if (pair.Value is Component c && !(c is Transform)) Remap(c, map);
 			Engine.suspend--;
 			Engine.RefreshTree(root);
