@@ -408,7 +408,7 @@ public static class Scenes
 		spear.spearUp = true;
 		spear.hand = Obj("Hand", spear.transform, 0.2f, 0);
 		spear.hand.AddComponent<Animator>();
-		Box<BoxCollider2D>(Obj("SpearUp", spear.transform, 0.8f, 0), 0.6f, 1, true).gameObject.AddComponent<SpearUp>();
+		Box<BoxCollider2D>(Obj("SpearUp", tip.transform, 0.3f, 0), 0.6f, 1, true).gameObject.AddComponent<SpearUp>();
 
 		DamageHandler netter = Enemy("NetShooter", "Hero", 0, 1, 2);
 		Attack(netter).enabled = false;
@@ -473,7 +473,7 @@ public static class Scenes
 		net.GetComponent<Collider2D>().isTrigger = true;
 		net.AddComponent<Rigidbody2D>();
 
-		GameObject rig = Obj("SpawnEnemies", null, -9, 0.3f);
+		GameObject rig = Obj("SpawnEnemies", null, -9, 0.55f);
 		rig.AddComponent<Rig>().player = player;
 		SpawnEnemies se = rig.AddComponent<SpawnEnemies>();
 		gc.spawnEnemies = se;

@@ -143,10 +143,19 @@ namespace UnityEngine
 				if (!now.ContainsKey(p.Key)) Notify(p.Key, p.Value, "Exit");
 			foreach (var p in now)
 				Notify(p.Key, p.Value, before.ContainsKey(p.Key) ? "Stay" : "Enter");
+			// The messages see the velocity the body came in with; its motion into the other stops after them.
+			foreach (var s in stops)
+			{
+				Vector2 v = s.rb.velocity;
+				if (s.alongY && v.y * s.by < 0) v.y = 0;
+				if (!s.alongY && v.x * s.by < 0) v.x = 0;
+				s.rb.velocity = v;
+			}
+			stops.Clear();
 		}
 
 		// Push the dynamic body (or both, half each) out along the axis it came in by, the smaller
-		// overlap when that is unclear, and stop its motion into the other.
+		// overlap when that is unclear; its motion into the other stops once the messages are sent.
 		static void Separate(Box A, Box B, bool dynA, bool dynB, float ox, float oy)
 		{
 			Vector2 rel = A.moved - B.moved;
@@ -159,14 +168,14 @@ namespace UnityEngine
 			if (dynA) Push(A.rb, alongY, dir * depth * share);
 			if (dynB) Push(B.rb, alongY, -dir * depth * share);
 		}
+		static readonly List<(Rigidbody2D rb, bool alongY, float by)> stops = new List<(Rigidbody2D, bool, float)>();
 		static void Push(Rigidbody2D rb, bool alongY, float by)
 		{
 			Vector3 p = rb.transform.position;
-			Vector2 v = rb.velocity;
-			if (alongY) { p.y += by; if (v.y * by < 0) v.y = 0; }
-			else { p.x += by; if (v.x * by < 0) v.x = 0; }
+			if (alongY) p.y += by;
+			else p.x += by;
 			rb.transform.position = p;
-			rb.velocity = v;
+			stops.Add((rb, alongY, by));
 		}
 
 		static void Notify(Pair p, bool trigger, string phase)

@@ -73,6 +73,43 @@ public class RunRuleTests : RunGame
 		Assert.Equal(broken ? 3 : 2, gc.player.health);
 	}
 
+	/// <summary>
+	/// A landing on top of a crate counts as ground: the player jumps off it again.
+	/// </summary>
+	[Fact]
+	public void JumpOffACrate()
+	{
+		Saved();
+		Do("click Start", "wait 50", "down Jump", "up Jump", "wait 20");
+		GameObject crate = gc.spawnEnemies.blockade.First(g => g.name == "Crate");
+		Object.Instantiate(crate, new Vector3(gc.player.transform.position.x - 0.85f, 0.3f, 0), Quaternion.identity);
+		Assert.True(Until(() => gc.player.grounded, 100));
+		float y = gc.player.transform.position.y;
+		Assert.True(y > 0.7f);
+		Do("wait 15", "down Jump", "up Jump", "wait 10");
+		Assert.True(gc.player.jumping);
+		Assert.True(gc.player.transform.position.y > y + 0.2f);
+	}
+
+	/// <summary>
+	/// The trigger that raises the spear goes with it: a hero that meets a bearer who dropped it does nothing.
+	/// </summary>
+	[Fact]
+	public void DroppedSpearIsNotRaised()
+	{
+		Saved();
+		Do("click Start", "wait 50");
+		DamageHandler dh = Facing("SpearBearer");
+		Do("wait 2");
+		dh.DropSpear();
+		GameObject sword = gc.spawnEnemies.heroesT1.First(g => g.name == "Swordsman");
+		Object.Instantiate(sword, dh.transform.position + new Vector3(0.8f, 0, 0), Quaternion.identity);
+		string said = Do("wait 5");
+
+		Assert.DoesNotContain("Exception", said);
+		Assert.False(dh.isSpearUp);
+	}
+
 	[Theory]
 	[InlineData(0, 13, 9, 9, 8, new[] { 1 })]
 	[InlineData(4, 13, 0, 9, 8, new[] { 1 })]

@@ -87,7 +87,7 @@ public class RunTests : RunGame
 		Assert.True(h.jumping);
 		Assert.True(h.transform.position.y > y + 0.3f);
 		// The spawner follows the player along x only.
-		Assert.Equal(0.3f, gc.spawnEnemies.transform.position.y);
+		Assert.Equal(0.55f, gc.spawnEnemies.transform.position.y);
 		Assert.InRange(gc.spawnEnemies.transform.position.x - h.transform.position.x, -9.1f, -8.9f);
 
 		Do("down Jump", "up Jump", "wait 8");
