@@ -104,6 +104,7 @@ public class DamageHandler : MonoBehaviour {
     public BoxCollider2D bossBlock;
     public bool shaken = false; 
     private AudioSource asource;
+    private float asourceVolume;
     public bool pohybOnGrounded = false;//pri spawnu zabrani pohybu do doby dobyti ground colizu
     public bool goldenGhostT4 = false;
 
@@ -146,6 +147,9 @@ public class DamageHandler : MonoBehaviour {
 		}
 
 		asource = GetComponent<AudioSource>();
+		if(asource != null) {
+			asourceVolume = asource.volume;
+		}
 		AudioVol();
         // Heavy mass while spawning; it drops to 1 on the first ground contact so hits and
         // knockbacks behave normally afterwards. Bosses keep their own mass.
@@ -190,13 +194,13 @@ public class DamageHandler : MonoBehaviour {
     }
 
     /// <summary>
-    /// Scales the clip volume by the global volume; each call multiplies again, so calling it twice
-    /// lowers the volume twice.
+    /// Sets the clip volume to its own volume at Start times the global volume, however often it
+    /// is called.
     /// </summary>
     public void AudioVol()
     {
     	if(asource != null) {
-			asource.volume *= gc.soundsVol;
+			asource.volume = asourceVolume * gc.soundsVol;
 		}
     }
 
@@ -711,7 +715,7 @@ public class DamageHandler : MonoBehaviour {
             }
         }
 
-        // Success (F/2 %, e.g. F=40 gives 20%) costs one health and always drops the helmet.
+        // Success (F/2 %, e.g. F=40 gives 20%) costs one health and drops the helmet if one is still on.
         if (gc.skillsList[9].skillF / 2 >= rnd)
         {
             if (player.prefabTextCanvasWide != null)
@@ -749,7 +753,9 @@ public class DamageHandler : MonoBehaviour {
         if(animace != null && animovatHit) {
         animace.SetTrigger("Hit");
         }
+        if(helmetOn && helmet != null) {
         DropHelm();
+        }
         }
     }
     isAura = false;
@@ -1744,7 +1750,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
                             }
                             go.GetComponentInChildren<Text>().color = new Color(1.0f, 1.0f, 0.59607846f, 1);
 
-                    asource.volume *= gc.soundsVol;
+                    AudioVol();
                     asource.enabled = true;
 				}
 			}

@@ -124,9 +124,8 @@ public class FadeInOut : MonoBehaviour {
 
         forced = true;
 
-        // Toggled rather than cleared, so a panel that was not fading in skips straight to the
-        // fade-out.
-        fadein = !fadein;
+        // Cleared, so the panel skips straight to the fade-out.
+        fadein = false;
         fadeout = true;
         fadeoutWaitTime = 0f;
 

@@ -53,6 +53,7 @@ public class GhostFilled : MonoBehaviour
             // Start from the fill before this run, for example 7 total with 3 new starts at 0.4
             // and rises to 0.7.
             image.fillAmount = soucetGhostu - gc.goldenGhostsNew / 10f;
+            celkemGoldGhostu -= gc.goldenGhostsNew;
             text.text = "" + (gc.goldenGhosts - gc.goldenGhostsNew);
         }
         else
@@ -100,6 +101,8 @@ public class GhostFilled : MonoBehaviour
             }
             else
             {
+                // A new record: the jar fills up to the run's count.
+                soucetGhostu = gc.goldenGhostsNew / 10f;
                 image.fillAmount = 0;
                 text.text = "" + 0;
             }

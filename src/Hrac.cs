@@ -683,9 +683,8 @@ public class Hrac : MonoBehaviour
     }
 
     /// <summary>
-    /// The last EnemyUtok trigger entered is stored in coll, and the delayed check reads that
-    /// field. If a second trigger arrives within the delay, the first is handled with the newer
-    /// collider.
+    /// The last EnemyUtok trigger entered is stored in coll and handed to the delayed check, so a
+    /// second trigger within the delay does not take the place of the first.
     /// </summary>
     void OnTriggerEnter2D(Collider2D colli)
     {
@@ -704,7 +703,7 @@ public class Hrac : MonoBehaviour
     {
         if (start == true)
         {
-            StartCoroutine("TriggerDelay");
+            StartCoroutine("TriggerDelay", coll);
         }
         else
         {
@@ -717,7 +716,7 @@ public class Hrac : MonoBehaviour
     /// or spear, deflect, dodge, block or invulnerability, and finally damage. Each successful
     /// earlier stage exits.
     /// </summary>
-    IEnumerator TriggerDelay()
+    IEnumerator TriggerDelay(Collider2D coll)
     {
         yield return new WaitForSeconds(0.001f);
 

@@ -109,6 +109,7 @@ public class NewSkill : MonoBehaviour
 		}
 
 		alreadyOpened = false;
+		maxed = false;
 
 		if (skillsToChoose.Count > 0 || gc.tutorial) {
 			if (gc.trainThisSkill == -1) {

@@ -321,8 +321,13 @@ public class Quest : MonoBehaviour
 				gc.newQuest.SetActive(true);
 			}
 		}
-		// Refresh what against the slot's current entry now rather than at the next poll.
+		// Refresh what against the slot's current entry now rather than at the next poll; the
+		// old quest's progress is dropped first, so a new quest that matches no counter starts at 0.
+		what = 0;
 		What();
+		// The slot shows its new quest, and its button waits until that one is completed.
+		NewQuest();
+		this.GetComponentInParent<Button>().enabled = false;
 	}
 
 	void OpenQuest()

@@ -425,13 +425,14 @@ public class RunAway : MonoBehaviour
             if (forceTurn)
             {
                 TurnAround();
+                turnOnce = false;
             }
             else
             {
                 animator.SetBool("Run", true);
             }
-            // Huntress and forced turners already turned above, so the shared turn below may still
-            // run once for them.
+            // A forced turner has turned above and skips the shared turn below; a huntress takes
+            // it once.
             doNotTurn = false;
         }
 

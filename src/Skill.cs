@@ -87,6 +87,10 @@ public class Skill : MonoBehaviour, IPointerClickHandler, IDropHandler, IBeginDr
 		}
 		itemBeingDragged = null;
 		GetComponent<CanvasGroup>().blocksRaycasts = true;
+		// Dropped where no target took it: back to where the drag started.
+		if (transform.parent == onTop){
+			transform.SetParent (startParent);
+		}
 	}
 
 

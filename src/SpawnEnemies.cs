@@ -675,15 +675,16 @@ public class SpawnEnemies : MonoBehaviour
             }
         }
 
-        if (random1)
+        if (random1 || spawnThis.Count == 0)
         {
-            // Index 0 or 1, bypassing the pools.
+            // Index 0 or 1, bypassing the pools; also when the chosen tier's pool has run out in
+            // this group, which then gets a tier-1 hero.
+            tier = 1;
             random = Random.Range(0, 2); //archer i swordsman
         }
         else
         {
-            // spawnThis is the pool list itself and must not be empty: Random.Range(0, 0) returns
-            // 0, and indexing an empty list throws.
+            // spawnThis is the pool list itself.
             random = spawnThis[Random.Range(0, spawnThis.Count)];
         }
 

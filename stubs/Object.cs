@@ -214,11 +214,11 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == (object)this && i.name == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName)
+		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
 			var m = Engine.FindMethod(GetType(), methodName);
 			if (m == null) { Engine.Print("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
+			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
 		}
 		public void StopCoroutine(string methodName)
 		{

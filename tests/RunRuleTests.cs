@@ -48,6 +48,34 @@ public class RunRuleTests : RunGame
 	}
 
 	/// <summary>
+	/// A deflected arrow knocks the mage's helmet off (Bash breaks his magic shield); Fear meets him later.
+	/// </summary>
+	[Fact]
+	public void FearAfterTheHelmetIsGone()
+	{
+		Saved();
+		Do("click Start", "wait 50");
+		Skill(6, 10);
+		Skill(7, 60);
+		Skill(9, 200);
+		gc.logSpamPrevent = true;
+		Vector3 p = gc.player.transform.position;
+		DamageHandler mage = Object.Instantiate(gc.spawnEnemies.heroesT1.First(g => g.name == "Mage"), new Vector3(p.x - 3.5f, 0.4f, 0), Quaternion.identity).GetComponent<DamageHandler>();
+		GameObject helmet = mage.helmet;
+		EffectArrow arrow = Object.Instantiate(gc.spawnEnemies.heroesT1.First(g => g.name == "Archer").GetComponent<EnemyUtok>().ranged, new Vector3(p.x - 2, 0.4f, 0), Quaternion.identity).GetComponent<EffectArrow>();
+		arrow.Shoot();
+		Assert.True(Until(() => arrow.transform.position.x > gc.player.transform.position.x - 0.8f, 50));
+		Do("down Attack", "up Attack");
+		Assert.True(Until(() => helmet.transform.parent == null, 60));
+		Assert.Equal(2, mage.health);
+		string said = Do("wait 60");
+
+		Assert.Contains("Popup: Feared", said);
+		Assert.DoesNotContain("Exception", said);
+		Assert.Equal(1, mage.health);
+	}
+
+	/// <summary>
 	/// Deflect breaks a spear that the player's attack meets: at 30 without the upgrade, 40 at any state.
 	/// </summary>
 	[Theory]
@@ -117,6 +145,7 @@ public class RunRuleTests : RunGame
 	[InlineData(7, 13, 9, 9, 0, new[] { 1, 2, 3 })]
 	[InlineData(10, 13, 9, 9, 8, new[] { 1, 2, 3, 4 })]
 	[InlineData(20, 13, 9, 9, 8, new[] { 2, 3, 4 })]
+	[InlineData(7, 13, 9, 1, 8, new[] { 1, 2, 3 })]
 	public void HeroTierByRenown(int renown, int t1, int t2, int t3, int t4, int[] tiers)
 	{
 		Saved();
@@ -129,9 +158,13 @@ public class RunRuleTests : RunGame
 		MethodInfo pools = typeof(SpawnEnemies).GetMethod("HeroesOrder", BindingFlags.NonPublic | BindingFlags.Instance);
 		MethodInfo pick = typeof(SpawnEnemies).GetMethod("Heroes", BindingFlags.NonPublic | BindingFlags.Instance);
 		var seen = new System.Collections.Generic.SortedSet<int>();
+		// Groups of five picks: a tier whose pool runs out in a group gives a tier-1 hero instead.
 		for (int i = 0; i < 200; i++)
 		{
-			pools.Invoke(se, null);
+			if (i % 5 == 0)
+			{
+				pools.Invoke(se, null);
+			}
 			pick.Invoke(se, null);
 			seen.Add(se.tier);
 		}

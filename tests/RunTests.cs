@@ -231,6 +231,12 @@ public class RunTests : RunGame
 		Assert.Matches("JarCount: 0(.|\\n)*JarCount: 1", screen.ToString());
 		Assert.Equal(0, gc.goldenGhostsNew);
 		Assert.True(gc.jar.GetComponent<UnityEngine.UI.Image>().fillAmount >= 0.1f);
+
+		// After the finish, a run past the record: the jar fills up to the run's count.
+		Saved(g => { g.finished = true; g.goldenGhosts = 2; g.goldenGhostsNew = 5; });
+		Do("wait 400");
+		Assert.Equal(5, gc.goldenGhosts);
+		Assert.True(gc.jar.GetComponent<UnityEngine.UI.Image>().fillAmount >= 0.5f);
 	}
 
 	[Fact]

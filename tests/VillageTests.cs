@@ -98,6 +98,9 @@ public class VillageTests : GameTest
 		Assert.Equal("Cell", gc.skillList[3].transform.parent.name);
 		Do("drag Health Slot2");
 		Assert.Equal(3, gc.skill2);
+		// Dropped where nothing takes it: back in its slot.
+		Do("drag Health FruitPanel");
+		Assert.Equal("Slot2", gc.skillList[3].transform.parent.name);
 		Do("click Slot2");
 		Assert.Equal(1, gc.selectedSkill);
 
@@ -136,6 +139,22 @@ public class VillageTests : GameTest
 		Assert.Contains("Reward: +5", s);
 		Assert.Equal(5, gc.fruits);
 		Assert.False(gc.newSkill.activeSelf);
+
+		// A new game maxed by a side quest's reward; the main quest's scroll still comes after it.
+		File.Delete(SaveFile);
+		Saved(g =>
+		{
+			Open(g, 3, 100, 100);
+			g.Quest(0, true, false);
+			g.questList[1] = new QuestList("Kill", 1, 1, 1, "1 heroes", 1, false, false);
+			g.questList[2] = new QuestList("Kill", 2, 3, 99, "99 animals", 1, false, false);
+		});
+		gc.villagersKilled = 2;
+		gc.heroesKilled = 1;
+		Assert.Contains("Reward: +5", Do("wait 120", "click Quests", "click Quest2", "wait 60"));
+		s = Do("click Quests", "click Quest1", "wait 350");
+		Assert.Contains("NewScroll: NEW SCROLL", s);
+		Assert.Contains(2, gc.skillsOpened);
 	}
 
 	[Fact]
@@ -202,6 +221,11 @@ public class VillageTests : GameTest
 		Assert.Equal(1, gc.mainQuest);
 		Assert.Equal("Find a coconut", gc.questList[0].whatName);
 		Assert.Contains("Reward: +1", s);
+		Assert.Equal(1, gc.fruits);
+		// The slot shows the new quest, which is not done: a second click gives nothing.
+		Assert.Equal("Find a coconut", gc.q123opened[0].GetComponent<Text>().text);
+		Do("click Quests", "click Quest1", "wait 350");
+		Assert.Equal(1, gc.mainQuest);
 		Assert.Equal(1, gc.fruits);
 	}
 
