@@ -417,7 +417,7 @@ public class DamageHandler : MonoBehaviour {
 	/// </summary>
 	private void HracDeadShout() {
 		if(!dead) {
-			GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position+new Vector3(0.0f, 0.5f), hrac.transform.rotation) as GameObject;
+			GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position+new Vector3(0.0f, 0.5f), hrac.transform.rotation);
 			go.GetComponentInChildren<FadeInOut>().durationOut = 0.3f;
 			go.GetComponentInChildren<Text>().text = help;
 		}
@@ -724,7 +724,7 @@ public class DamageHandler : MonoBehaviour {
                 Social.ReportProgress(GPGS.achievement_intimidate, 100.0, (bool success) => { });
 
                 gc.skillsList[9].used++; // inc        
-                GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position, hrac.transform.rotation) as GameObject;
+                GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position, hrac.transform.rotation);
                 if (gc.en)
                 {
                     go.GetComponentInChildren<Text>().text = "Feared";
@@ -828,7 +828,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
                 // get it.
                 if(prefabBlood != null) {
                 	if(health != 1 || tag == "Prekazka") {
-                    GameObject go = Instantiate(prefabBlood, transform.position, transform.rotation) as GameObject;
+                    GameObject go = Instantiate(prefabBlood, transform.position, transform.rotation);
                     go.transform.SetParent(transform);
                     go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, -9.5f);
                 }
@@ -871,7 +871,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
                         {
                         	Social.ReportProgress(GPGS.achievement_breach, 100.0, (bool success) => { });
 
-                            GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position , hrac.transform.rotation) as GameObject;
+                            GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position , hrac.transform.rotation);
                             if (gc.en)
                             {
                                 go.GetComponentInChildren<Text>().text = "Bashed";
@@ -945,7 +945,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
 
                         else if (player.prefabTextCanvasWide != null) {
                         
-                        GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position , hrac.transform.rotation) as GameObject;
+                        GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position , hrac.transform.rotation);
                         if (gc.en)                                                                                       
                         {
                             go.GetComponentInChildren<Text>().text = "Shielded";
@@ -965,7 +965,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
                         {
                         	Social.ReportProgress(GPGS.achievement_breach, 100.0, (bool success) => { });
 
-                            GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position , hrac.transform.rotation) as GameObject;
+                            GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position , hrac.transform.rotation);
                             if (gc.en)
                             {
                                 go.GetComponentInChildren<Text>().text = "Bashed";
@@ -1077,7 +1077,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
 							//SUCCESS
 							gc.skillsList[10].used++;
 
-								GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position , hrac.transform.rotation) as GameObject;
+								GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position , hrac.transform.rotation);
 								if (gc.en)
 								{
 									go.GetComponentInChildren<Text>().text = "Deadly";
@@ -1163,14 +1163,14 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
 						//SUCCESS
 
 					   if(stun != null) {
-						GameObject go = Instantiate(stun, transform.position, hrac.transform.rotation) as GameObject;
+						GameObject go = Instantiate(stun, transform.position, hrac.transform.rotation);
 						go.transform.SetParent(transform);
 						go.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z-0.6f );
 						go.GetComponent<Stun>().destroy = 2.5f;
 						}
 						if(player.prefabTextCanvasWide != null) {
 							Social.ReportProgress(GPGS.achievement_fainted, 100.0, (bool success) => { });
-							GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position , hrac.transform.rotation) as GameObject;
+							GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position , hrac.transform.rotation);
 							if (gc.en)
 							{
 							    go.GetComponentInChildren<Text>().text = "Stunned";
@@ -1570,7 +1570,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
         {
             rnd--;
             yield return new WaitForSeconds(0.2f);
-            GameObject go = Instantiate(ghost, transform.position, hrac.transform.rotation) as GameObject;
+            GameObject go = Instantiate(ghost, transform.position, hrac.transform.rotation);
             go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, 1f);
             if (gold)
             {
@@ -1608,7 +1608,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
     void Ghost() {
 		transform.localScale = new Vector2(0.0f, 0.0f);
 		if(ghost != null) {
-		GameObject go = Instantiate(ghost, transform.position, hrac.transform.rotation) as GameObject;
+		GameObject go = Instantiate(ghost, transform.position, hrac.transform.rotation);
 		go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, 1.0f);
         if (boss || goldenGhostT4)
         {
@@ -1701,7 +1701,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
             }
             int rnd = Random.Range(1, 101);
             if(rnd <= 5 * bonus) {
-            GameObject go = Instantiate(keyGo, transform.position, transform.rotation) as GameObject;
+            GameObject go = Instantiate(keyGo, transform.position, transform.rotation);
             go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, 4.5f);
             go.GetComponent<Rigidbody2D>().isKinematic = false;
             go.GetComponent<Rigidbody2D>().AddForce(new Vector2(-130f, 150f ));
@@ -1739,7 +1739,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
                     }
 				}
 				else if(player.prefabTextCanvasWide != null) {
-					GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position, hrac.transform.rotation) as GameObject;
+					GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position, hrac.transform.rotation);
                             if (gc.en)
                             {
                                 go.GetComponentInChildren<Text>().text = "Locked";
@@ -1765,7 +1765,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
                         gc.sourceSound.PlayOneShot(gc.sounds[12], 1.0f*gc.soundsVol);
                     }
 
-                    GameObject go = Instantiate(prefabFruit, transform.position, transform.rotation) as GameObject;
+                    GameObject go = Instantiate(prefabFruit, transform.position, transform.rotation);
                     go.GetComponent<WeaponFallOff>().kolikOvoce = kolikOvoce;
                     go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, 4.5f);
                     go.GetComponent<Rigidbody2D>().isKinematic = false;
@@ -1776,7 +1776,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
 
 
 		if(prefabFangs != null) {
-		GameObject fangsGo = Instantiate(prefabFangs, hrac.transform.position, hrac.transform.rotation) as GameObject;
+		GameObject fangsGo = Instantiate(prefabFangs, hrac.transform.position, hrac.transform.rotation);
 		fangsGo.transform.SetParent(hrac.transform);
 		fangsGo.transform.position = new Vector3(fangsGo.transform.position.x, fangsGo.transform.position.y+0.08f, -3f);
 
@@ -1905,7 +1905,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
 							Social.ReportProgress(GPGS.achievement_death_heal, 100.0, (bool success) => { });
 				            once = false;
 				            gc.skillsList[12].used++;
-				            GameObject go = Instantiate(player.prefabTextCanvasWide, hrac.transform.position, hrac.transform.rotation) as GameObject;
+				            GameObject go = Instantiate(player.prefabTextCanvasWide, hrac.transform.position, hrac.transform.rotation);
 				            if (gc.en)
 				            {
 				                go.GetComponentInChildren<Text>().text = "Regenerated";
@@ -1958,7 +1958,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
 						if(player.prefabTextCanvasWide != null) {
 							Social.ReportProgress(GPGS.achievement_death_heal, 100.0, (bool success) => { });
 							gc.skillsList[16].used++;
-            				GameObject go = Instantiate(player.prefabTextCanvasWide, hrac.transform.position, hrac.transform.rotation) as GameObject;
+            				GameObject go = Instantiate(player.prefabTextCanvasWide, hrac.transform.position, hrac.transform.rotation);
             				if (gc.en)                                                                                        
             				{
             				    go.GetComponentInChildren<Text>().text = "Regenerated";

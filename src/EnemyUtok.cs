@@ -80,7 +80,7 @@ public class EnemyUtok : MonoBehaviour
     IEnumerator Fire()
     {
         rangedFire = true;
-        GameObject go = (GameObject)Instantiate(ranged, transform.position, Quaternion.identity);
+        GameObject go = Instantiate(ranged, transform.position, Quaternion.identity);
         go.transform.SetParent(transform);
         go.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.1f);
         EffectArrow ea = go.GetComponent<EffectArrow>();

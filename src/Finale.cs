@@ -50,7 +50,7 @@ public class Finale : MonoBehaviour {
     
     void Prince()
     {
-        GameObject g = (GameObject)Instantiate(prince, transform.position, transform.rotation);
+        GameObject g = Instantiate(prince, transform.position, transform.rotation);
         g.GetComponent<Animator>().speed = 0.1f;
         g.GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, 200f));
         Destroy(gameObject);
@@ -61,7 +61,7 @@ public class Finale : MonoBehaviour {
         // The quest marker is hidden only on the princess path.
         questHead.SetActive(false);
 
-        GameObject g = (GameObject)Instantiate(princezna, transform.position, transform.rotation);
+        GameObject g = Instantiate(princezna, transform.position, transform.rotation);
         g.GetComponent<Animator>().speed = 0.1f;
         g.GetComponent<Rigidbody2D>().AddForce(new Vector2(-100f, 200f));
         Destroy(gameObject);

@@ -47,7 +47,7 @@ public class FruitCount : MonoBehaviour {
 
         for (int i = 0; i < gc.fruitList.Count; i++)    // Instantiate
         {
-            GameObject fruits = (GameObject)Instantiate(fruitCount, transform.position, transform.rotation);
+            GameObject fruits = Instantiate(fruitCount, transform.position, transform.rotation);
             fruits.transform.SetParent(transform);
 
             // Resets the scale, which SetParent keeps in world terms and would otherwise change

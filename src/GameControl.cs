@@ -422,12 +422,12 @@ public class GameControl : MonoBehaviour
         GameObject go;
         if (box)
         {
-            go = Instantiate(prefabBoxBubble) as GameObject;
+            go = Instantiate(prefabBoxBubble);
             go.transform.SetParent(arrowPointer.transform.parent, false);
         }
         else
         {
-            go = Instantiate(prefabBubble) as GameObject;
+            go = Instantiate(prefabBubble);
             go.transform.SetParent(arrowPointer.transform.parent, false);
             go.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
         }
@@ -480,12 +480,12 @@ public class GameControl : MonoBehaviour
 
     public void TextCanvas()
     {
-        textCanvas = Instantiate(prefabTextCanvas) as GameObject;
+        textCanvas = Instantiate(prefabTextCanvas);
     }
 
     public void HeroUnlock()
     {
-        heroUnlock = Instantiate(prefabHeroUnlock) as GameObject;
+        heroUnlock = Instantiate(prefabHeroUnlock);
     }
 
     public void SkillNames(int id)

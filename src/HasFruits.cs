@@ -12,7 +12,7 @@ public class HasFruits : MonoBehaviour
         random = Random.Range(1, 101);
         if (random <= 15 && GameControl.control.mainQuest>=1)//aby se nezobrazovaly pred kvestem
         {
-            GameObject fruit = (GameObject)Instantiate(prefabFruit, transform.position, transform.rotation);
+            GameObject fruit = Instantiate(prefabFruit, transform.position, transform.rotation);
             // Moved slightly toward the camera so the fruit is drawn in front of an overlapping
             // label.
             fruit.transform.position = new Vector3(fruit.transform.position.x, fruit.transform.position.y, fruit.transform.position.z - .00005f); //pokud bude prekryvat popisek

@@ -12,7 +12,7 @@ public class Health : MonoBehaviour
         // example skillF 22 gives 3 hearts.
         for (int i = 0; i < 1 + (int)gc.skillsList[3].skillF/11; i++)//vypocet aby se zvetsil o jeden ttrat po tretim skilllu
         {
-            GameObject srdce = (GameObject)Instantiate(heart, transform.position, transform.rotation);
+            GameObject srdce = Instantiate(heart, transform.position, transform.rotation);
             srdce.transform.SetParent(this.transform);
             srdce.transform.localScale = new Vector3(1f, 1f, 1f);
         }
@@ -20,7 +20,7 @@ public class Health : MonoBehaviour
 
     public void AddHeart()
     {
-        GameObject srdce = (GameObject)Instantiate(heart, transform.position, transform.rotation);
+        GameObject srdce = Instantiate(heart, transform.position, transform.rotation);
         srdce.transform.SetParent(this.transform);
         srdce.transform.localScale = new Vector3(1f, 1f, 1f);
     }

@@ -397,7 +397,7 @@ public class Hrac : MonoBehaviour
                             if (rb.velocity.x < -1.2f && runningDustCD <= 0)
                             {
                                 runningDustCD = 0.4f;
-                                GameObject go = (GameObject)Instantiate(runningDust, transform.position, transform.rotation);
+                                GameObject go = Instantiate(runningDust, transform.position, transform.rotation);
                                 go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y - 0.4f, go.transform.position.z + 1f);
                             }
                         }
@@ -586,7 +586,7 @@ public class Hrac : MonoBehaviour
 
     void Poof()
     {
-        GameObject go = (GameObject)Instantiate(prefabPoof, transform.position, Quaternion.identity);
+        GameObject go = Instantiate(prefabPoof, transform.position, Quaternion.identity);
         go.transform.position = new Vector3(go.transform.position.x + 0.2f, go.transform.position.y - 0.2f, transform.position.z - 1f);
     }
 
@@ -606,7 +606,7 @@ public class Hrac : MonoBehaviour
 
             if (jumping == true)
             {
-                GameObject go = (GameObject)Instantiate(runningDust, transform.position, transform.rotation);
+                GameObject go = Instantiate(runningDust, transform.position, transform.rotation);
                 go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y - 0.3f, go.transform.position.z - 1f);
             }
 
@@ -674,7 +674,7 @@ public class Hrac : MonoBehaviour
 
     public void TextCanvasWide()
     {
-        gc.textCanvas = (GameObject)Instantiate(prefabTextCanvasWide, transform.position, transform.rotation);
+        gc.textCanvas = Instantiate(prefabTextCanvasWide, transform.position, transform.rotation);
     }
 
     void TextCanvasOnce()
@@ -986,7 +986,7 @@ public class Hrac : MonoBehaviour
                 eu = coll.gameObject.GetComponentInParent<EnemyUtok>();
                 if (eu != null && eu.prefabEffect != null)
                 {
-                    GameObject go = (GameObject)Instantiate(eu.prefabEffect, transform.position, transform.rotation);
+                    GameObject go = Instantiate(eu.prefabEffect, transform.position, transform.rotation);
                     go.transform.SetParent(transform);
                     go.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.6f);
                 }
@@ -1105,7 +1105,7 @@ public class Hrac : MonoBehaviour
 
         if (prefabBlood != null)
         {
-            GameObject go = (GameObject)Instantiate(prefabBlood, transform.position, transform.rotation);
+            GameObject go = Instantiate(prefabBlood, transform.position, transform.rotation);
             go.transform.SetParent(transform);
             go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, -9.5f);
             if (health <= 0)

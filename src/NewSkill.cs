@@ -182,7 +182,7 @@ public class NewSkill : MonoBehaviour
 				// Gain is (randomfortraining + 1) * trainPower. For example, randomfortraining 2
 				// at power 25 gives 3 * 2 = 6.
 				gc.SkillAdds (skill, (gc.randomfortraining + 1) * gc.trainPower);
-				gc.textCanvas = Instantiate (gc.prefabTextCanvas, hrac.transform.position, hrac.transform.rotation) as GameObject;
+				gc.textCanvas = Instantiate (gc.prefabTextCanvas, hrac.transform.position, hrac.transform.rotation);
 				gc.textCanvas.transform.SetParent (log.transform, false);
 
 				if (gc.en) {

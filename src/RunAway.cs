@@ -320,7 +320,7 @@ public class RunAway : MonoBehaviour
                 //z0506
                 if(textLoot <= 6)
                 {
-                GameObject textLooting = (GameObject)Instantiate(player.prefabTextCanvasWide, transform.position + new Vector3(0, 0.5f), hrac.transform.rotation);
+                GameObject textLooting = Instantiate(player.prefabTextCanvasWide, transform.position + new Vector3(0, 0.5f), hrac.transform.rotation);
                 textLooting.GetComponentInChildren<FadeInOut>().durationOut = 0.3f;
                 textLooting.GetComponentInChildren<Text>().text = help;
                 }
@@ -363,7 +363,7 @@ public class RunAway : MonoBehaviour
             {
                 dropOnce = false;
 
-                GameObject party = (GameObject)Instantiate(drop, transform.position, transform.rotation);
+                GameObject party = Instantiate(drop, transform.position, transform.rotation);
                 // Drop keeps its x and y but takes the fixed depth dropZ.
                 party.transform.position = new Vector3(party.transform.position.x, party.transform.position.y, dropZ);
             }

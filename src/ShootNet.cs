@@ -74,7 +74,7 @@ public class ShootNet : MonoBehaviour
 
     void ShootNow()
     {
-        GameObject party = (GameObject)Instantiate(net, transform.position, Quaternion.identity);
+        GameObject party = Instantiate(net, transform.position, Quaternion.identity);
         // Offset slightly forward and 5 units toward the camera so the net draws in front.
         party.transform.position = new Vector3(party.transform.position.x + 0.1f, party.transform.position.y, party.transform.position.z - 5f);
         party.GetComponent<Rigidbody2D>().AddForce(new Vector2(200, 300));
