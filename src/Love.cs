@@ -36,14 +36,14 @@ public class Love : MonoBehaviour {
                         // continuesLoving resets the flag.
                         once = false; // Neukazuj vicekrat pri setreni na jednom miste.
 
-                        GameObject lvtCl = (GameObject) (Instantiate(love, transform.position, Quaternion.identity));
+                        GameObject heart = Instantiate(love, transform.position, Quaternion.identity);
 
                         // Pro lampu
-                        lvtCl.transform.position = new Vector3(lvtCl.transform.position.x, lvtCl.transform.position.y + 0.4f, lvtCl.transform.position.z - 5);
+                        heart.transform.position = new Vector3(heart.transform.position.x, heart.transform.position.y + 0.4f, heart.transform.position.z - 5);
 
                         // The heart is raised 0.4 and moved 5 toward negative z, then parented so
                         // it follows the enemy.
-                        lvtCl.transform.SetParent(transform);
+                        heart.transform.SetParent(transform);
 
                     }
                 }

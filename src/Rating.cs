@@ -24,20 +24,20 @@ public class Rating : MonoBehaviour
 
         if (gc.finished)
         {
-            // jt starts as the last run and becomes the stored best when the run did not beat it,
-            // so the big number is always the best score.
-            int jt = gc.goldenGhostsNew;
+            // bestCatch starts as the last run and becomes the stored best when the run did not beat
+            // it, so the big number is always the best score.
+            int bestCatch = gc.goldenGhostsNew;
 
-            if (jt > gc.highScore)
+            if (bestCatch > gc.highScore)
             {
-                gc.highScore = jt;
+                gc.highScore = bestCatch;
                 // Reported only when the run beats the stored best, so an equal or lower run sends
                 // nothing.
-                Social.ReportScore(jt, "YOUR_LEADERBOARD_ID", (bool success) => { });
+                Social.ReportScore(bestCatch, "YOUR_LEADERBOARD_ID", (bool success) => { });
             }
             else
             {
-                jt = gc.highScore;
+                bestCatch = gc.highScore;
             }
 
             int goldenlast = gc.goldenGhostsNew;
@@ -82,12 +82,12 @@ public class Rating : MonoBehaviour
             if (gc.en)
             {
                 text.text =
-                    "<color=#fff>Your best catch\n" + jt + "</color><size=25>" + fraze + " - Last run " + goldenlast + "</size>";
+                    "<color=#fff>Your best catch\n" + bestCatch + "</color><size=25>" + fraze + " - Last run " + goldenlast + "</size>";
             }
             else if (gc.cz)
             {
                 text.text =
-                    "<color=#fff>Tvuj ulovek\n" + jt + "</color><size=25>" + fraze + " - Naposled " + goldenlast + "</size>";
+                    "<color=#fff>Tvuj ulovek\n" + bestCatch + "</color><size=25>" + fraze + " - Naposled " + goldenlast + "</size>";
             }
         }
         else

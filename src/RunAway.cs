@@ -363,9 +363,9 @@ public class RunAway : MonoBehaviour
             {
                 dropOnce = false;
 
-                GameObject party = Instantiate(drop, transform.position, transform.rotation);
+                GameObject droppedItem = Instantiate(drop, transform.position, transform.rotation);
                 // Drop keeps its x and y but takes the fixed depth dropZ.
-                party.transform.position = new Vector3(party.transform.position.x, party.transform.position.y, dropZ);
+                droppedItem.transform.position = new Vector3(droppedItem.transform.position.x, droppedItem.transform.position.y, dropZ);
             }
 
             // Running starts after runAwayIn seconds, letting the stun freeze show first.

@@ -74,16 +74,16 @@ public class ShootNet : MonoBehaviour
 
     void ShootNow()
     {
-        GameObject party = Instantiate(net, transform.position, Quaternion.identity);
+        GameObject netShot = Instantiate(net, transform.position, Quaternion.identity);
         // Offset slightly forward and 5 units toward the camera so the net draws in front.
-        party.transform.position = new Vector3(party.transform.position.x + 0.1f, party.transform.position.y, party.transform.position.z - 5f);
-        party.GetComponent<Rigidbody2D>().AddForce(new Vector2(200, 300));
+        netShot.transform.position = new Vector3(netShot.transform.position.x + 0.1f, netShot.transform.position.y, netShot.transform.position.z - 5f);
+        netShot.GetComponent<Rigidbody2D>().AddForce(new Vector2(200, 300));
 
 
         // Within 2.3 the net is flagged netForce.
         if (Vector3.Distance(transform.position, player.position) < 2.3f)
         {
-            party.GetComponent<Trap>().netForce = true;
+            netShot.GetComponent<Trap>().netForce = true;
         }
     }
 

@@ -586,7 +586,7 @@ public class SpawnEnemies : MonoBehaviour
     private void Heroes()
     {
         random = Random.Range(1, 101);
-        bool random1 = false;
+        bool basicHero = false;
         tier = 1;
         // Chance of a basic hero below renown 6: 30% at renown 0, 1.5 points less per renown,
         // never under 5%.
@@ -598,7 +598,7 @@ public class SpawnEnemies : MonoBehaviour
 
         if (random <= percent && gc.renown < 6)
         {
-            random1 = true;
+            basicHero = true;
         }
         else if (gc.renown < 3 || gc.heroesT2Unlocked < 1)
         {
@@ -675,7 +675,7 @@ public class SpawnEnemies : MonoBehaviour
             }
         }
 
-        if (random1 || spawnThis.Count == 0)
+        if (basicHero || spawnThis.Count == 0)
         {
             // Index 0 or 1, bypassing the pools; also when the chosen tier's pool has run out in
             // this group, which then gets a tier-1 hero.
