@@ -109,7 +109,7 @@ public class Hrac : MonoBehaviour
             {
                 // The factor is (skill * 0.5 + 50) / 100. At skill 40, 10 ghosts become 7, and
                 // below 1 they become 3.
-                gc.ghosts = (int)(gc.ghosts * (((gc.skillsList[14].skillF * .5f + 50) / 100)));
+                gc.ghosts = (int)(gc.ghosts * ((gc.skillsList[14].skillF * .5f + 50) / 100));
             }
             else
             {
@@ -383,11 +383,11 @@ public class Hrac : MonoBehaviour
                             // The running speed settles near -1.4. Below that it accelerates by
                             // 0.08 per step, and above it decelerates by 0.1. The asymmetry means
                             // it can hover slightly around -1.4.
-                            if (rb.velocity.x > -(1.4f))
+                            if (rb.velocity.x > -1.4f)
                             {
                                 rb.velocity = new Vector2(rb.velocity.x - 0.08f, rb.velocity.y);
                             }
-                            else if (rb.velocity.x < -(1.4f))
+                            else if (rb.velocity.x < -1.4f)
                             {
                                 rb.velocity = new Vector2(rb.velocity.x + 0.1f, rb.velocity.y);
                             }
