@@ -54,7 +54,7 @@ public abstract class RunGame : GameTest
 public class RunTests : RunGame
 {
 	[Fact]
-	public void Job03_TheRun()
+	public void TheRun()
 	{
 		Saved(null, 6);
 		Do("click Start", "wait 1");
@@ -77,7 +77,7 @@ public class RunTests : RunGame
 	}
 
 	[Fact]
-	public void Job04_PlayerControls()
+	public void PlayerControls()
 	{
 		Saved();
 		Do("click Start", "wait 50");
@@ -106,7 +106,7 @@ public class RunTests : RunGame
 	}
 
 	[Fact]
-	public void Job05_Fighting()
+	public void Fighting()
 	{
 		Saved();
 		Do("click Start");
@@ -122,7 +122,7 @@ public class RunTests : RunGame
 	}
 
 	[Fact]
-	public void Job06_EnemiesFightBack()
+	public void EnemiesFightBack()
 	{
 		Saved(g => gc.skillsList[3].skillF = 22);
 		Transform hearts = gc.player.healthBar.transform;
@@ -139,7 +139,7 @@ public class RunTests : RunGame
 	}
 
 	[Fact]
-	public void Job07_EnemyBehaviours()
+	public void EnemyBehaviours()
 	{
 		Saved();
 		Do("click Start");
@@ -164,7 +164,7 @@ public class RunTests : RunGame
 	}
 
 	[Fact]
-	public void Job08_Death()
+	public void Death()
 	{
 		Saved();
 		Do("click Start", "wait 1");
@@ -183,7 +183,7 @@ public class RunTests : RunGame
 	}
 
 	[Fact]
-	public void Job09_HungerAndVictory()
+	public void HungerAndVictory()
 	{
 		Saved();
 		Do("click Start", "wait 1");
@@ -203,7 +203,7 @@ public class RunTests : RunGame
 	}
 
 	[Fact]
-	public void Job10_GhostsAndSouls()
+	public void GhostsAndSouls()
 	{
 		Saved(g => gc.ghosts = 10);
 		Assert.Equal(3, gc.ghostStorage);
@@ -240,7 +240,7 @@ public class RunTests : RunGame
 	}
 
 	[Fact]
-	public void Job15_Finale()
+	public void Finale()
 	{
 		Saved(g => { gc.goldenGhosts = 10; gc.finale = true; });
 		Assert.True(gc.player.GetComponent<Finale>().enabled);

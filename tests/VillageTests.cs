@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The village jobs (JOBS.md 1, 2, 11-14, 16-20), each played through the host's commands.
+/// The village jobs, each played through the host's commands.
 /// </summary>
 public class VillageTests : GameTest
 {
@@ -25,7 +25,7 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void Job01_NewGameAndTutorial()
+	public void NewGameAndTutorial()
 	{
 		Start();
 		Assert.False(File.Exists(SaveFile));
@@ -53,7 +53,7 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void Job02_SaveAndLoad()
+	public void SaveAndLoad()
 	{
 		Start();
 		GameControl first = gc;
@@ -77,7 +77,7 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_SkillMenu()
+	public void SkillMenu()
 	{
 		Saved(g => { Open(g, 3, 10, 30); Open(g, 1, 5, 30); g.skill2evolved = true; g.goldenGhosts = 1; g.fruitList.Add(new FruitsList("Banana", 1, 2)); });
 		string s = Do("wait 2", "click Skills", "wait 1");
@@ -112,7 +112,7 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void Job12_NewScrollTrainingAndFruit()
+	public void NewScrollTrainingAndFruit()
 	{
 		// A won run with one scroll left: that scroll.
 		Saved(g => { for (int i = 1; i < 16; i++) { Open(g, i, 100, 100); } g.win = true; });
@@ -158,7 +158,7 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_UpgradeEvolveAndTrainWithGhosts()
+	public void UpgradeEvolveAndTrainWithGhosts()
 	{
 		Saved(g =>
 		{
@@ -200,7 +200,7 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_Quests()
+	public void Quests()
 	{
 		Saved(g => { Open(g, 3, 10, 30); Open(g, 2, 10, 30); g.Quest(1, false, false); g.Quest(2, false, false); });
 		Do("wait 2");
@@ -230,7 +230,7 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void Job16_ResetAndGodMode()
+	public void ResetAndGodMode()
 	{
 		Saved(g => { Open(g, 3, 40, 60); Open(g, 7, 10, 30); g.keys = 3; g.mainQuest = 2; });
 		string s = Do("wait 2", "click Reset", "wait 90");
@@ -252,7 +252,7 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void Job17_RatingAndAchievements()
+	public void RatingAndAchievements()
 	{
 		string s = Saved(g => { g.finished = true; g.goldenGhosts = 12; g.goldenGhostsNew = 12; g.highScore = 3; });
 		Assert.Contains("Your best catch 12</color><size=25> Impressive score - Last run 12</size>", s);
@@ -266,7 +266,7 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_Language()
+	public void Language()
 	{
 		// A new game's first click: the village is saved and loaded again, the first scroll still comes.
 		Start();
@@ -286,7 +286,7 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void Job19_MusicAndSounds()
+	public void MusicAndSounds()
 	{
 		Saved(g => { g.hudbaVol = 0.4f; g.soundsVol = 0.5f; g.villagersKilled = 1; });
 		Do("wait 2");
@@ -312,7 +312,7 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void Job20_SmallParts()
+	public void SmallParts()
 	{
 		string s = Saved(g => { Open(g, 3, 22, 30); g.goldenGhosts = 1; g.goldenGhostsNew = 1; g.shieldsUnlocked = 9; g.mainQuest = 1; }) + Do("wait 1");
 		Assert.Equal(3, GameObject.Find("Hearts").transform.childCount);
