@@ -1008,18 +1008,15 @@ public class Hrac : MonoBehaviour
         }
         else if ((gc.skillsList[8].skillF >= 30 && gc.skillsList[8].skillUpgrade == false || gc.skillsList[8].skillF >= 40))
         {
-            float randomhunger = 1f * (1f + gc.hungerMax / 100);
-            gc.hungerMin += randomhunger;
+            gc.hungerMin += 1f * (1f + gc.hungerMax / 100);
         }
         else if ((gc.skillsList[8].skillF >= 1 && gc.skillsList[8].skillUpgrade == false) || gc.skillsList[8].skillF >= 15)
         {
-            float randomhunger = 3f * (1f + gc.hungerMax / 100);
-            gc.hungerMin += randomhunger;
+            gc.hungerMin += 3f * (1f + gc.hungerMax / 100);
         }
         else
         {
-            float randomhunger = 5f * (1f + gc.hungerMax / 100);
-            gc.hungerMin += randomhunger;
+            gc.hungerMin += 5f * (1f + gc.hungerMax / 100);
         }
 
         if (gc.hungerMin >= gc.hungerMax)
