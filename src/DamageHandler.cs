@@ -61,7 +61,7 @@ public class DamageHandler : MonoBehaviour {
     public GameObject ghost;
     private bool oneDeadText = true;
     public bool carryDrop = false; //hodit vec do pulky cesty pokud je heroRunAway a svitek je pred prekazkama
-    private string help = "PFF";
+    private string shout = "PFF";
 
     public int kolikOvoce = 1;
     public Damage dmg;
@@ -289,61 +289,61 @@ public class DamageHandler : MonoBehaviour {
 				if(gc.en) {
                     if (rnd == 1)
                     {
-                        help = "DIE!";
+                        shout = "DIE!";
                     }
                     else if (rnd == 2)
                     {
-                        help = "HAHA";
+                        shout = "HAHA";
                     }
                     else if (rnd == 3)
                     {
-                        help = "HEHE";
+                        shout = "HEHE";
                     }
                     else if (rnd == 4)
                     {
-                        help = "UFF";
+                        shout = "UFF";
                     }
                     else if (rnd == 5)
                     {
-                        help = "PCHE!";
+                        shout = "PCHE!";
                     }
                     else if (rnd == 6)
                     {
-                        help = "BUM";
+                        shout = "BUM";
                     }
                     else if (rnd == 7)
                     {
-                        help = "HURRAY!";
+                        shout = "HURRAY!";
                     }
 				}
 				else if(gc.cz) {
                     if (rnd == 1)
                     {
-                        help = "UMRI!";
+                        shout = "UMRI!";
                     }
                     else if (rnd == 2)
                     {
-                        help = "HAHA";
+                        shout = "HAHA";
                     }
                     else if (rnd == 3)
                     {
-                        help = "HEHE";
+                        shout = "HEHE";
                     }
                     else if (rnd == 4)
                     {
-                        help = "UFF";
+                        shout = "UFF";
                     }
                     else if (rnd == 5)
                     {
-                        help = "PCHE!";
+                        shout = "PCHE!";
                     }
                     else if (rnd == 6)
                     {
-                        help = "BUM HO";
+                        shout = "BUM HO";
                     }
                     else if (rnd == 7)
                     {
-                        help = "HURA!";
+                        shout = "HURA!";
                     }
 				}               
 
@@ -419,7 +419,7 @@ public class DamageHandler : MonoBehaviour {
 		if(!dead) {
 			GameObject go = Instantiate(player.prefabTextCanvasWide, transform.position+new Vector3(0.0f, 0.5f), hrac.transform.rotation);
 			go.GetComponentInChildren<FadeInOut>().durationOut = 0.3f;
-			go.GetComponentInChildren<Text>().text = help;
+			go.GetComponentInChildren<Text>().text = shout;
 		}
 	}
 
@@ -1714,7 +1714,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
         {
 
 			int rnd = Random.Range(1, 101);
-			bool locky = false;
+			bool unlocked = false;
 
 			// A locked object uses a key and then may release a ghost chest with chance 50*bonus
 			// %; without a key it shows Locked and stays shut.
@@ -1722,7 +1722,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
 				if(gc.keys > 0) {
 					gc.keys--;
 					locked = false;
-                    locky = true;
+                    unlocked = true;
 
                     if (ghost != null)
                     {
@@ -1761,7 +1761,7 @@ if(colli.gameObject.tag == "Utok" || colli.gameObject.tag == "UtokDown" || colli
 
                 if (!locked)
                 {
-                    if(locky) {
+                    if(unlocked) {
                         gc.sourceSound.PlayOneShot(gc.sounds[12], 1.0f*gc.soundsVol);
                     }
 

@@ -42,7 +42,7 @@ public class Fruit : MonoBehaviour {
             {
                 for (int i = 0; i < onlyFruitsID.Length; i++)
                 {
-                    bool niCount = true;
+                    bool notCollected = true;
 
                     for (int r = 0; r < gc.fruitList.Count; r++)
                     {
@@ -55,11 +55,11 @@ public class Fruit : MonoBehaviour {
                                 fruitCount = gc.fruitList[r].fruitCount;
                                 index = i;
                             }
-                            niCount = false;
+                            notCollected = false;
                             break;
                         }
                     }
-                    if(niCount)
+                    if(notCollected)
                     {
                         index = i;
                         break;

@@ -382,18 +382,18 @@ public class Skill : MonoBehaviour, IPointerClickHandler, IDropHandler, IBeginDr
 
 
 
-		string skillNamex = gc.skillName;
+		string skillName = gc.skillName;
 		if (evolve){
-			skillNamex = "Evolve";
+			skillName = "Evolve";
 			if (gc.cz){
-				skillNamex = "Vyvoj";
+				skillName = "Vyvoj";
 			}
-			nadpis.text = color + skillNamex + "</color>";
+			nadpis.text = color + skillName + "</color>";
 
 		}
 		else {
 			// Progress is rounded to one decimal place, so 37.46 is shown as 37.5.
-			nadpis.text = color + skillNamex + "        " + Mathf.Round (skillPercentage * 10) / 10 + "</color>";
+			nadpis.text = color + skillName + "        " + Mathf.Round (skillPercentage * 10) / 10 + "</color>";
 		}
 
 		popis.text = "" + popisek + ""; 

@@ -390,7 +390,7 @@ public class SpawnEnemies : MonoBehaviour
                             }
                         }
 
-                        int m = heroesLeft;
+                        int heroesLeftBefore = heroesLeft;
                         // After tier-2 index 5, this one hero is placed as if in slot 1 (offset
                         // +1.25). heroesLeft is restored right after, so the slot count is
                         // unchanged.
@@ -402,7 +402,7 @@ public class SpawnEnemies : MonoBehaviour
 
                         // The x offset is 2 - 0.75 * heroesLeft: slot 5 at -1.75, slot 1 at +1.25.
                         go.transform.position = new Vector3(go.transform.position.x + (heroesLeft * 0.25f - heroesLeft) + 2f, go.transform.position.y, zPoz);
-                        heroesLeft = m;
+                        heroesLeft = heroesLeftBefore;
                     }
                     heroesLeft--;
                 }
