@@ -60,7 +60,8 @@ public class RunRuleTests : RunGame
 		Skill(9, 200);
 		gc.logSpamPrevent = true;
 		Vector3 p = gc.player.transform.position;
-		DamageHandler mage = Object.Instantiate(gc.spawnEnemies.heroesT1.First(g => g.name == "Mage"), new Vector3(p.x - 3.5f, 0.4f, 0), Quaternion.identity).GetComponent<DamageHandler>();
+		DamageHandler mage = Facing("Mage");
+		mage.transform.position += new Vector3(-2.75f, 0, 0);
 		GameObject helmet = mage.helmet;
 		EffectArrow arrow = Object.Instantiate(gc.spawnEnemies.heroesT1.First(g => g.name == "Archer").GetComponent<EnemyUtok>().ranged, new Vector3(p.x - 2, 0.4f, 0), Quaternion.identity).GetComponent<EffectArrow>();
 		arrow.Shoot();
